@@ -5,8 +5,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
-using LaserGUI817.ControlClasses._Controller;
-using LaserGUI817.ControlClasses.TemperatureControl;
+using static LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses.TemperatureControl;
 using LaserGUI817.DataModels;
 
 namespace ComTalk

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using Wf = System.Windows.Forms;
 using LaserGUI817.ControlClasses;
 using LaserGUI817.Converters;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 
 namespace ComTalk
 {

@@ -4,10 +4,9 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using LaserGUI817.ControlClasses;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using Common;
 using LaserGUI817.Converters;
-using LaserGUI817.DataContext.DataClasses;
 using System.Windows.Media;
 
 namespace ComTalk
@@ -23,6 +22,8 @@ namespace ComTalk
         const string rghONCommand = "02070027012700000028";
         const string rghOFFCommand = "02070027012701000029";
         bool init;
+        /// <summary>Burst table columns, in the order of Burst_Set_Entry_For_Table's arguments.</summary>
+        public enum ColumnID { PULSE_FREQ, PULSE_OFF_TIME, DELAY, PULSE_COUNT, PULSE_ENERGY, ENTIRE_COUNT }
         System.Windows.Threading.DispatcherTimer delaytimer;
         System.Windows.Threading.DispatcherTimer rghSingleShotTimer;
         

@@ -6,9 +6,7 @@ namespace ComTalk
     using System.Windows.Media;
     using System;
     using DataCollector;
-    using LaserGUI817.Commands;
     using LaserGUI817.ControlClasses;
-    using LaserGUI817.DataClasses;
     using System.Windows.Threading;
     using System.Windows.Media.Animation;
     using System.Windows.Navigation;

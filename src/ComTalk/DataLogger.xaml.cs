@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using System.Windows.Data;
 using LaserGUI817;
 using LaserGUI817.ControlClasses;
-using LaserGUI817.Options;
 using ComTalk.Properties;
 using LaserGUI817.Converters;
 
@@ -28,7 +27,7 @@ namespace ComTalk
         /// Settings and statistics therefore outlive a page instance, and RefreshScreen restores
         /// them when the page loads.
         /// </summary>
-        DataLogControl datalogger = ControlClasses._Controller.CMD_CTRL.DataLogger;
+        DataLogControl datalogger = LaserGUI817.ControlClasses._Controller.CMD_CTRL.DataLogger;
         
 
         public DataLogger()

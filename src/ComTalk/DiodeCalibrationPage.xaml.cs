@@ -5,7 +5,7 @@ namespace ComTalk
     using System.Windows.Controls;
     using System.Windows.Data;
     using System.Windows.Input;
-    using LaserGUI817.ControlClasses._Controller;
+    using static LaserGUI817.ControlClasses._Controller;
     using LaserGUI817.Converters;
     using LaserGUI817.DataModels;
 

@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Threading;
 using Diode1_Functions = LaserGUI817.ControlClasses._Controller.Diode1_Functions;
 using Diode2_Functions = LaserGUI817.ControlClasses._Controller.Diode2_Functions;
-using CMD_CTRL = LaserGUI817.ControlClasses._Controller.CMD_CTRL;
+using static LaserGUI817.ControlClasses._Controller;
 
 namespace ComTalk
 {

@@ -1,7 +1,7 @@
 namespace ComTalk
 {
     using LaserGUI817.ControlClasses;
-    using LaserGUI817.ControlClasses._Controller;
+    using static LaserGUI817.ControlClasses._Controller;
     using System;
     using System.Collections.Generic;
     using System.Text;

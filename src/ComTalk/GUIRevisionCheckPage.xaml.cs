@@ -7,7 +7,7 @@ using System.Windows.Navigation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using LaserGUI817.Converters;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 
 namespace ComTalk
 {

@@ -6,7 +6,7 @@ namespace ComTalk {
     using System.Windows.Controls;
     using System.Windows.Data;
     using global::Common;
-    using LaserGUI817.ControlClasses._Controller;
+    using static LaserGUI817.ControlClasses._Controller;
     using LaserGUI817;
     using System.Windows.Input;
 

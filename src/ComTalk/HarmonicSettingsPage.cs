@@ -9,10 +9,8 @@ using LaserGUI817.Converters;
 using System.Windows.Threading;
 using LaserGUI817;
 
-using LaserGUI817.ViewModels.EventModels;
 using Common;
-using LaserGUI817.ControlClasses._Controller;
-using LaserGUI817.Views;
+using static LaserGUI817.ControlClasses._Controller;
 using Caliburn.Micro;
 
 namespace ComTalk

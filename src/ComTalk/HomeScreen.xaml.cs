@@ -7,17 +7,14 @@ using System.Windows.Input;
 using System.Windows.Media.Converters;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
-using Diodes_GUI;
 using LaserGUI817;
 using LaserGUI817.Converters;
 using LaserGUI817.ControlClasses;
 using Common;
-using LaserGUI817.ControlClasses._Controller;
-using LaserGUI817.ControlClasses.LaserControl;
+using static LaserGUI817.ControlClasses._Controller;
 using System.Windows.Threading;
 using System.Windows.Controls.DataVisualization.Charting;
 using System.Threading;
-using System.Windows.Interactivity;
 
 namespace ComTalk
 {

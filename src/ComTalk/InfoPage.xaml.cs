@@ -13,7 +13,7 @@ using System.Windows.Forms;
 using Common;
 using LaserGUI817;
 using LaserGUI817.DataModels;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 
 namespace ComTalk
 {

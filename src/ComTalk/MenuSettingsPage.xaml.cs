@@ -4,7 +4,7 @@ namespace ComTalk
     using System.Windows.Controls;
     using System.Windows.Data;
     using LaserGUI817.ControlClasses;
-    using LaserGUI817.ControlClasses._Controller;
+    using static LaserGUI817.ControlClasses._Controller;
     using LaserGUI817.Converters;
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using System.Windows.Threading;
 using LaserGUI817.Converters;
 

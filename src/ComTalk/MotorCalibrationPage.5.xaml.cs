@@ -14,7 +14,7 @@ namespace ComTalk {
     /// <summary>
     /// MotorCalibrationPage
     /// </summary>
-    public partial class MotorCalibrationPage : System.Windows.Controls.Page, System.Windows.Markup.IComponentConnector {
+    public partial class MotorCalibrationPage : System.Windows.Controls.Page {
         private void reverse_CkBx_Unchecked(object sender, System.Windows.RoutedEventArgs e)
         {
 

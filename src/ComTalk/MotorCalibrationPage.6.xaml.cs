@@ -1,12 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Util = LaserGUI817.ControlClasses.Util;
-using Device = LaserGUI817.ControlClasses.Devices;
-using DataSet = LaserGUI817.ControlClasses.DataSet;
-using Model = LaserGUI817.ControlClasses.NestedClasses;
-using Constants = LaserGUI817.ControlClasses.Constant.Constants;
-using BusinessObjects = LaserGUI817.ControlClasses.NestedClasses.BusinessObjects;
 using _Controller = LaserGUI817.ControlClasses._Controller;
 
 namespace ComTalk

@@ -2,9 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Common;
-using Common.Enums;
-using Common.Objects;
-using ComSockets;
 
 namespace ComTalk
 {

@@ -8,7 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using LaserGUI817.ControlClasses;
 using LaserGUI817.DataModels;
 using Common;
@@ -362,7 +362,7 @@ namespace ComTalk {
         private void InitializeScreen() {
             Visibility show = Visibility.Visible;
             Visibility hide = Visibility.Hidden;
-            Common.StatusWord sw = DataLister.GuiMotorStatusWord;
+            global::Common.StatusWord sw = DataLister.GuiMotorStatusWord;
             MultiWavelengthGrid.Visibility = (sw.GetBit("Multi-Wavelength") ? show : hide);
             MoveMotorsGrid.Visibility = (sw.GetBit("Motor Access") ? show : hide);
             MotorIndexGrid.Visibility = (sw.GetBit("Indexing Information") ? show : hide);

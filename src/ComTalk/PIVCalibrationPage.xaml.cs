@@ -7,13 +7,10 @@ using System.IO;
 using Ninject;
 using Microsoft.Win32;
 
-using MGLESys;
 
 using LaserGUI817.ControlClasses;
-using LaserGUI817.ControlClasses._Controller;
-using LaserGUI817.ControlClasses.PortControl;
+using static LaserGUI817.ControlClasses._Controller;
 using LaserGUI817.DataModels;
-using LaserGUI817.Messages;
 
 using System.Windows.Controls.DataVisualization.Charting;
 

@@ -6,7 +6,7 @@ using System.Windows.Media;
 using System.Windows.Navigation;
 
 using LaserGUI817.ControlClasses;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using Microsoft.Win32;
 using System.IO.Ports;
 

@@ -10,9 +10,8 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.IO;
 
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using LaserGUI817.ControlClasses;
-using LaserGUI817.ModelViews;
 using LaserGUI817.DataModels;
 using ComTalk.Common;
 using ComTalk.Enums;

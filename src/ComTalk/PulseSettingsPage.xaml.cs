@@ -9,7 +9,7 @@ using System.Windows.Navigation;
 using System.Windows.Threading;
 using Primitives = System.Windows.Controls.Primitives;
 
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using LaserGUI817.Converters;
 
 namespace ComTalk
@@ -23,8 +23,8 @@ namespace ComTalk
         private Visibility show = Visibility.Visible;
         private Visibility hide = Visibility.Collapsed;
 
-        private Common.StatusWord PulseSettings;
-        private Common.StatusWord OptionSettings;
+        private global::Common.StatusWord PulseSettings;
+        private global::Common.StatusWord OptionSettings;
 
         /// <summary>
         /// False while the page is loading, while a text box has focus, and for 500 ms after any

@@ -4,7 +4,7 @@ using System.Windows.Data;
 using System.Windows.Navigation;
 using System.Windows.Shapes;
 using LaserGUI817.ControlClasses;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using Common;
 
 

@@ -10,7 +10,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using TemperatureControl = LaserGUI817.ControlClasses.TemperatureControl;
 using LaserGUI817.Converters;
 using LaserGUI817.DataModels;

@@ -1,4 +1,4 @@
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -7,7 +7,7 @@ using System.Windows.Data;
 using System.Windows.Threading;
 using LaserGUI817.Converters;
 using LaserGUI817.ControlClasses;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 
 
 namespace ComTalk
@@ -16,7 +16,7 @@ namespace ComTalk
     {
         private LaserGUI817.ControlClasses._Controller.System_Functions sys_control = CMD_CTRL.SYS_Functions;
         //The overall status word on the gui side.
-        private Common.StatusWord OverallSettings = DataLister.GuiOverallStatusWord;
+        private global::Common.StatusWord OverallSettings = DataLister.GuiOverallStatusWord;
         //Wavelength tuning object
         private WaveLenthTuningControl wave_control = CMD_CTRL.Wavelength_Control;
         ///SHG Auto tracking Object

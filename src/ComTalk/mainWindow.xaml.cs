@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Navigation;
 using System.Windows.Threading;
-using LaserGUI817.Windows;
 using LaserGUI817.ControlClasses;
 using DataCollector;
 using LaserGUI817.DataModels;

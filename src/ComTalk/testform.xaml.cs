@@ -11,7 +11,6 @@ using System.Windows.Threading;
 
 using System.Windows.Controls.DataVisualization;
 using System.Windows.Controls.DataVisualization.Charting;
-using System.Windows.Controls.DataVisualization.Charting.Primitives;
 
 
 
@@ -179,7 +178,7 @@ namespace ComTalk
             // 12-character reply, characters 4 to 7 are decoded. Replies of 8 characters or fewer
             // leave the old text in place.
             if (ReplyBox.Text.Length > 8)
-                InterpretedResponse.Text = Common.CommonFunctions.HexToAscii(ReplyBox.Text.Substring(4, (ReplyBox.Text.Length - 8)), 2);
+                InterpretedResponse.Text = global::Common.CommonFunctions.HexToAscii(ReplyBox.Text.Substring(4, (ReplyBox.Text.Length - 8)), 2);
         }
 
         private void Grid_Loaded(object sender, System.Windows.RoutedEventArgs e)
@@ -196,7 +195,7 @@ namespace ComTalk
         {
             // The StatusWord result written to testoutput is overwritten two lines below by the
             // hex echo.
-            Common.StatusWord sw = new Common.StatusWord(this.testinput.Text);
+            global::Common.StatusWord sw = new global::Common.StatusWord(this.testinput.Text);
             this.testoutput.Text = sw.binarystatus();
             this.functionlabel.Content = "adding bits";
             // Each box is parsed as hex and printed back in uppercase. For example, "1f" and "3"

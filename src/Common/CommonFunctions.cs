@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using System.Windows;
 using System.Windows.Controls;
 using Ninject;
-using Ninject.Activation;
 using Ninject.Syntax;
 using System.Text.RegularExpressions;
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO.Ports;
 using LaserGUI817;
-using LaserGUI817.Common;
 using LaserGUI817.ControlClasses;
 using System.Windows;
 using System.Collections;

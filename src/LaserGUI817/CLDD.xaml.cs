@@ -7,7 +7,7 @@ using System.Windows.Shapes;
 
 using LaserGUI817.ControlClasses;
 using Common;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using System.Windows.Data;
 
 namespace LaserGUI817

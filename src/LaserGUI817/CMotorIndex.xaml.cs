@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Controls;
 using System.Windows;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using System.Windows.Data;
 using System.Collections.Generic;
 using System.Windows.Threading;

@@ -4,7 +4,7 @@ using System.Windows.Input;
 using System.Windows.Data;
 using System.Collections.Generic;
 
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 
 using LaserGUI817.Converters;
 

@@ -1,7 +1,7 @@
 #region Using directives
 
 using LaserGUI817.ControlClasses;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using System;
 using System.Windows;
 using System.Windows.Data;
@@ -10,9 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.DataVisualization.Charting;
 using LaserGUI817.DataModels;
 
-using System.Windows.Interactivity;
 using LaserGUI817.Converters;
-using LaserGUI817.Utilities;
 #endregion
 
 namespace LaserGUI817

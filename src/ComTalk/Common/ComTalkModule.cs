@@ -1,7 +1,6 @@
 namespace ComTalk.Common
 {
     using System.Diagnostics.CodeAnalysis;
-    using PackagedServices;
     using Services;
     using ViewModels;
     using Ninject.Modules;

@@ -16,25 +16,25 @@ namespace ComTalk.Common
         /// </summary>
         public static T GetPropertyValue<T>(this Expression expression, object reference)
         {
-            PropertyInfo val = (PropertyInfo)Caliburn.Micro.ExtensionMethods.GetMemberInfo(expression);
+            PropertyInfo val = (PropertyInfo)Caliburn.Micro.ExpressionExtensions.GetMemberInfo(expression);
             return (T)val.GetValue(reference, null);
         }
 
         public static string GetPropertyName(this Expression expression)
         {
-            PropertyInfo val = (PropertyInfo)Caliburn.Micro.ExtensionMethods.GetMemberInfo(expression);
+            PropertyInfo val = (PropertyInfo)Caliburn.Micro.ExpressionExtensions.GetMemberInfo(expression);
             return val.Name;
         }
 
         public static string GetPropertyName<T, TResult>(this T obj, Expression<Func<T, TResult>> expression) where T : class
         {
-            string val = Caliburn.Micro.ExtensionMethods.GetMemberInfo(expression).Name;
+            string val = Caliburn.Micro.ExpressionExtensions.GetMemberInfo(expression).Name;
             return val;
         }
 
         public static TResult GetPropertyValue<T, TResult>(this T obj, Expression<Func<T, TResult>> expression) where T : class
         {
-            PropertyInfo val = (PropertyInfo)Caliburn.Micro.ExtensionMethods.GetMemberInfo(expression);
+            PropertyInfo val = (PropertyInfo)Caliburn.Micro.ExpressionExtensions.GetMemberInfo(expression);
             return (TResult)val.GetValue(obj, null);
         }
 
@@ -68,7 +68,7 @@ namespace ComTalk.Common
 
         public static bool IsChangedProperty<TProperty>(this INotifyPropertyChanged propertyChanged, string changedPropertyName, Expression<Func<TProperty>> property)
         {
-            string name = Caliburn.Micro.ExtensionMethods.GetMemberInfo(property).Name;
+            string name = Caliburn.Micro.ExpressionExtensions.GetMemberInfo(property).Name;
             // The comparison is ordinal and case-sensitive, so "Timer_A" does not match TIMER_A.
             if (changedPropertyName != name)
             {
@@ -79,7 +79,7 @@ namespace ComTalk.Common
 
         public static bool IsChangedProperty<T, TProperty>(this T propertyChanged, PropertyChangedEventArgs e, Expression<Func<T, TProperty>> property) where T : INotifyPropertyChanged
         {
-            string name = Caliburn.Micro.ExtensionMethods.GetMemberInfo(property).Name;
+            string name = Caliburn.Micro.ExpressionExtensions.GetMemberInfo(property).Name;
             if (e.PropertyName != name)
             {
                 return false;
@@ -90,7 +90,7 @@ namespace ComTalk.Common
         public static PropertyInfo GetPropertyInfo(this Expression expression)
         {
             // Returns null, not an exception, when the member is not a property.
-            return Caliburn.Micro.ExtensionMethods.GetMemberInfo(expression) as PropertyInfo;
+            return Caliburn.Micro.ExpressionExtensions.GetMemberInfo(expression) as PropertyInfo;
         }
 
         public static IEnumerable<T> GetAttributes<T>(this MemberInfo member, bool inherit)

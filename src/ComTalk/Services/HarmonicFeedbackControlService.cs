@@ -3,8 +3,8 @@ namespace ComTalk.Services
     using Caliburn.Micro;
     using ComTalk.Common;
     using ComTalk.Enums;
-    using global::LaserGUI817.ControlClasses._Controller;
-    using global::LaserGUI817.ControlClasses.TemperatureControl;
+    using static global::LaserGUI817.ControlClasses._Controller;
+    using static global::LaserGUI817.ControlClasses.TemperatureControl;
     using global::LaserGUI817.DataModels;
     using System;
     using System.ComponentModel;

@@ -1,6 +1,6 @@
 using Caliburn.Micro;
 using ComTalk.Common;
-using LaserGUI817.ControlClasses._Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using LaserGUI817.DataModels;
 using System.ComponentModel;
 

@@ -33,7 +33,7 @@ namespace ComTalk.ViewModels
             _service.PropertyChanged += new PropertyChangedEventHandler(_service_PropertyChanged);
             // Runs the activation step in the constructor too, so the current setting is loaded
             // before the screen is first shown.
-            OnActivate();
+            OnActivateAsync(System.Threading.CancellationToken.None);
         }
 
         #endregion
@@ -104,10 +104,10 @@ namespace ComTalk.ViewModels
 
         #region Protected Methods
 
-        protected override void OnActivate()
+        protected override System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             GetPecSetting();
-            base.OnActivate();
+            return base.OnActivateAsync(cancellationToken);
         }
 
         #endregion

@@ -1,4 +1,3 @@
-using LaserGUI817.Commands.SystemCtrl;
 using System;
 using System.Collections.Generic;
 using System.Data;

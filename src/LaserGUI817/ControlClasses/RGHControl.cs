@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Threading;
 using System.Threading.Tasks;
 using LaserGUI817.DataModels;
-using LaserGUI817.Models;
 
 namespace LaserGUI817.ControlClasses
 {

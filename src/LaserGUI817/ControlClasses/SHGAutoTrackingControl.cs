@@ -12,8 +12,7 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using System.Windows.Threading;
 using LaserGUI817.DataModels;
-using _Controller;
-using DataPackage;
+using static LaserGUI817.ControlClasses._Controller;
 
 namespace LaserGUI817.ControlClasses
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Threading;
-using _Controller;
+using static LaserGUI817.ControlClasses._Controller;
 using LaserGUI817.DataModels;
 using System;
 using System.Windows;

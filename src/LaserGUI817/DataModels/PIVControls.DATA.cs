@@ -5,7 +5,7 @@ using System.ComponentModel;
 using LaserGUI817;
 using CommandList;
 using LaserGUI817.ControlClasses;
-using LaserGUI817.ControlClasses.PulseControl;
+using static LaserGUI817.ControlClasses.PulseControl;
 
 namespace LaserGUI817.DataModels
 {
