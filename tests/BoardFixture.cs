@@ -1,0 +1,72 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using DataCollector;
+using LaserDriver;
+using LaserGUI817.ControlClasses;
+using Xunit;
+
+namespace ComTalk.Tests
+{
+    /// <summary>
+    /// One serial line for every test: a socat pty pair, the board stand-in on one end and the
+    /// program's port (PortTalk through DataLog and Port_Controller) on the other, connected the
+    /// way the PortConnection page does it.
+    /// </summary>
+    public sealed class BoardFixture : IDisposable
+    {
+        readonly Process socat;
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "comtalk-" + Guid.NewGuid().ToString("N"));
+        public readonly Board Board;
+        public readonly string LaserLine;
+
+        public BoardFixture()
+        {
+            Directory.CreateDirectory(Dir);
+            LaserLine = Path.Combine(Dir, "laser");
+            socat = Line(Path.Combine(Dir, "board"), LaserLine);
+            Board = new Board(Path.Combine(Dir, "board"));
+            Board.Start();
+
+            // MainWindow blocks sending at start; the port page's connection check clears it.
+            CTRL.SYS_Functions.BLOCK_SENDING = true;
+            Port_Controller.PORT_CTRL.DATA_LOG = DataLog.DLog;
+            DataLog.DLog.ResetComPort(LaserLine);
+            DataLog.DLog.CheckConnection();
+        }
+
+        public static _Controller CTRL { get { return _Controller.CMD_CTRL; } }
+
+        /// <summary>A pty pair whose ends are linked at a and b.</summary>
+        public static Process Line(string a, string b)
+        {
+            var process = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + a + " pty,raw,echo=0,link=" + b) { UseShellExecute = false });
+            Until(() => File.Exists(a) && File.Exists(b), 5000);
+            return process;
+        }
+
+        /// <summary>Waits until the condition holds; false after the time runs out.</summary>
+        public static bool Until(Func<bool> condition, int milliseconds = 15000)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.ElapsedMilliseconds > milliseconds)
+                    return false;
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            Board.Dispose();
+            if (!socat.HasExited)
+                socat.Kill();
+        }
+    }
+
+    [CollectionDefinition("board")]
+    public class BoardCollection : ICollectionFixture<BoardFixture> { }
+}
