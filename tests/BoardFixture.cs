@@ -23,6 +23,7 @@ namespace ComTalk.Tests
 
         public BoardFixture()
         {
+            WpfTypes.Provide();
             Directory.CreateDirectory(Dir);
             LaserLine = Path.Combine(Dir, "laser");
             socat = Line(Path.Combine(Dir, "board"), LaserLine);

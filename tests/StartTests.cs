@@ -16,7 +16,6 @@ namespace ComTalk.Tests
         [Fact]
         public void TheBootstrapperHandsIoCTheModulesClasses()
         {
-            WpfTypes.Provide();
             new ComTalkBootstrapper();
 
             var pec = IoC.Get<PecCalibrationViewModel>();
