@@ -372,17 +372,13 @@ namespace LaserGUI817.DataModels
                 NotifyPropertyChanged("QSW_OFFTIME_COMPENSATE");
             }
         }
-        /// <summary>
-        /// The timer notices use names such as "Timer_A", which do not match the property names
-        /// such as TIMER_A, so bindings to these properties are not refreshed by these notices.
-        /// </summary>
         public string TIMER_A
         {
             get { return _timerA; }
             set
             {
                 _timerA = value;
-                NotifyPropertyChanged("Timer_A");
+                NotifyPropertyChanged("TIMER_A");
             }
         }
         public string TIMER_B
@@ -391,7 +387,7 @@ namespace LaserGUI817.DataModels
             set
             {
                 _timerB = value;
-                NotifyPropertyChanged("Timer_B");
+                NotifyPropertyChanged("TIMER_B");
             }
         }
         public string TIMER_C
@@ -400,7 +396,7 @@ namespace LaserGUI817.DataModels
             set
             {
                 _timerC = value;
-                NotifyPropertyChanged("Timer_C");
+                NotifyPropertyChanged("TIMER_C");
             }
         }
         public string TIMER_D
@@ -409,7 +405,7 @@ namespace LaserGUI817.DataModels
             set
             {
                 _timerD = value;
-                NotifyPropertyChanged("Timer_D");
+                NotifyPropertyChanged("TIMER_D");
             }
         }
     }
