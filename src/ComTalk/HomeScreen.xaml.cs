@@ -1651,7 +1651,8 @@ namespace ComTalk
         }
 
         /// <summary>
-        /// Formats the energy entry on Return, capped at 100. No command is sent here.
+        /// Formats the energy entry on Return, capped at 100, and sends it as PulseSettingsPage
+        /// does.
         /// </summary>
         private void PECTextBox_KeyDown(object sender, KeyEventArgs e)
         {
@@ -1671,6 +1672,7 @@ namespace ComTalk
                     }
 
                     PECTextBox.Text = string.Format("{0:0.00}", Num);
+                    pe_control.PE_Set_Energy(PECTextBox.Text);
                     page.Focus();
                 }
                 else

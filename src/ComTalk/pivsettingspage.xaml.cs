@@ -285,7 +285,7 @@ namespace ComTalk
                     }
                     setupOfftime = true;
                     // The offtime is not sent directly. It is written to DelayDisplay, and its
-                    // TextChanged runs the delay formula with the new value.
+                    // TextChanged runs the delay formula with the new value and sends the result.
                     DelayDisplay.Text = temp.ToString();
                     page.Focus();
                 }
@@ -711,11 +711,12 @@ namespace ComTalk
                 string delaystring = delayformula(prf / 1000F, delay, offset, paramA, paramB, paramC);
                 FormulaDelaySet.Text = delaystring;
                 // setupOfftime is set only by the offtime scroll timer and by Enter in the offtime
-                // box. The offtime is re-read only after one successful formula pass following
-                // such an edit.
+                // box. The offtime is sent and re-read only after one successful formula pass
+                // following such an edit.
                 if (setupOfftime)
                 {
                     setupOfftime = false;
+                    piv_controls.PIV_Set_Offtime1(delaystring);
                     piv_controls.PIV_Get_Off_Time();
                 }
             }
