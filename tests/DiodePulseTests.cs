@@ -20,7 +20,7 @@ namespace ComTalk.Tests
         /// <summary>Waits for the queues to bring the value back, then compares.</summary>
         internal static void Eventually<T>(T expected, Func<T> actual)
         {
-            Until(() => Equals(actual(), expected), 10000);
+            Until(() => Equals(actual(), expected));
             Assert.Equal(expected, actual());
         }
 
