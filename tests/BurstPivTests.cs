@@ -194,6 +194,9 @@ namespace ComTalk.Tests
             piv.PIV_Get_Energy_Ratio_Table();
             Eventually("909", () => piv.PIV_DATA[9, 8]);
             Assert.Equal(cells.Select(x => (x.r * 100 + x.c + 1).ToString()), cells.Select(x => piv.PIV_DATA[x.r, x.c]));
+            piv.PIV_Set_Energy_Ratio_Table("777", 3, 4);   // a cell edited on PIVCalibrationPage
+            piv.PIV_Get_Energy_Ratio_Table(3, 4);
+            Eventually("777", () => piv.PIV_DATA[3, 4]);
         }
 
         [Fact]
@@ -205,6 +208,21 @@ namespace ComTalk.Tests
             Assert.Equal("0", CTRL.PIV_FUNCTIONS.PIV_DATA[0, 0]);
             Assert.Equal("37", CTRL.PIV_FUNCTIONS.PIV_DATA[3, 7]);
             Assert.Equal("99", CTRL.PIV_FUNCTIONS.PIV_DATA[9, 9]);
+        }
+
+        [Fact]
+        public void PivMenuButtonSwitchesBetweenTwinPulseAndDm()
+        {
+            if (DataLister.PulseMenuStatusWord == null)
+                DataLister.AddDataList(DataCollector.DataLog.DLog);
+            var sys = CTRL.SYS_Functions;
+            foreach (var (menu, twin) in new[] { ("Twin Pulse", true), ("DM", false) })
+            {
+                DataLister.SetPulseMenustatusWord(menu);
+                sys.Sys_Set_Pulse_Menu(DataLister.PulseMenuStatusWord.statusword());
+                sys.Sys_Get_Pulse_Menu();
+                Eventually(twin, () => sys.SYS_DATA.TwinPulseEnabled);
+            }
         }
 
         [Fact]

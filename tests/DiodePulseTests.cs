@@ -84,6 +84,16 @@ namespace ComTalk.Tests
         }
 
         [Fact]
+        public void DiodeTemperaturesAreSetAndReadBack()
+        {
+            CTRL.D1_Functions.Temp_Set_Norm("25.5");
+            CTRL.D2_Functions.Temp_Set_Norm("27.5");
+            CTRL.TEMP_Functions.Temp_Get_Norm();
+            Eventually("27.5", () => CTRL.TEMP_Functions.Temp_Data.Laser_Normal);
+            Assert.Equal("25.5", CTRL.TEMP_Functions.Temp_Data.Diode_Normal);
+        }
+
+        [Fact]
         public void DiodeCalibrationSettingsAreStoredAndReadBack()
         {
             var d1 = CTRL.D1_Functions; var d2 = CTRL.D2_Functions;
