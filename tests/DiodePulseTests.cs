@@ -57,11 +57,18 @@ namespace ComTalk.Tests
             board.SetReading(0x0F, "0237");
             board.SetReading(0x0E, "0190");
             board.SetReading(0x1C, "0064");
-            CTRL.D1_Functions.D1_Get_Act_Cur();
-            CTRL.D2_Functions.D2_Get_Act_Cur();
-            CTRL.D1_Functions.D1_Get_Hi_Volts();
-            CTRL.D2_Functions.D2_Get_Hi_Volts();
-            Eventually("1", () => CTRL.D2_Functions.D2_Data.Measure_Volts);
+            try
+            {
+                CTRL.D1_Functions.D1_Get_Act_Cur();
+                CTRL.D2_Functions.D2_Get_Act_Cur();
+                CTRL.D1_Functions.D1_Get_Hi_Volts();
+                CTRL.D2_Functions.D2_Get_Hi_Volts();
+                Eventually("1", () => CTRL.D2_Functions.D2_Data.Measure_Volts);
+            }
+            finally
+            {
+                foreach (int code in new[] { 0x0B, 0x0F, 0x0E, 0x1C }) board.SetReading(code, "0000");
+            }
             Assert.Equal("12.34", CTRL.D1_Functions.D1_Data.Actual_Current);
             Assert.Equal("5.67", CTRL.D2_Functions.D2_Data.Actual_Current);
             Assert.Equal("4", CTRL.D1_Functions.D1_Data.Measure_Volts);
