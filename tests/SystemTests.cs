@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using Common;
+using DataCollector;
 using ComTalk.ViewModels;
 using LaserGUI817.ControlClasses;
 using LaserGUI817.DataModels;
@@ -155,6 +157,110 @@ namespace ComTalk.Tests
 
             CTRL.RS232.SendCommand("000");
             Assert.Equal("Invalid Data Length", CTRL.RS232.Response.RESPONSE);
+        }
+
+        // GUISettingsPage: a laser-type preset with a wavelength, one bit edited in the grid, then Save sends the words.
+        [Fact]
+        public void TheGuiSettingsSaveWritesTheEditedPresetWords()
+        {
+            DataLister.AddDataList(DataLog.DLog);
+            DataLister.SetStatusWords("DC");
+            DataLister.ModifyStatusWords("532");
+            var grid = DataLister.GuiPulseStatusWord.statuslist().ToList();
+            grid.First(b => b.name == "Pulse Settings").value = false;
+            DataLister.GuiPulseStatusWord = new StatusWord(grid);
+
+            var sys = CTRL.SYS_Functions;
+            sys.Sys_Set_Gui_Pulse(DataLister.GuiPulseStatusWord.statusword());
+            sys.Sys_Set_Gui_Motor(DataLister.GuiMotorStatusWord.statusword());
+            sys.Sys_Set_Gui_Optional(DataLister.GuiOptionStatusWord.statusword());
+            sys.Sys_Set_MainMenu(DataLister.MenuOptionStatusWord.statusword());
+            sys.Sys_Set_IO_Polarity(DataLister.PolarityStatusWord.statusword());
+            sys.Sys_Get_Gui_Pulse();
+            sys.Sys_Get_Gui_Motor();
+            sys.Sys_Get_Gui_Optional();
+            sys.Sys_Get_Main_Menu_Settings();
+            sys.Sys_Get_IO_Polarity();
+            Assert.True(Until(() => Sys.GuiPulse_Status_Word == "4B05" && Sys.GuiMotor_Status_Word == "C000"
+                && Sys.GuiOption_Status_Word == "0831" && Sys.Menu_Option_Status_Word == "CB48" && Sys.Polarity_Status_Word == "FE7F"));
+        }
+
+        // GUISettingsPage external boards button: disable, then enable, each read back into Ext_Boards_Enabled.
+        [Fact]
+        public void TheExternalBoardsButtonTogglesTheBoards()
+        {
+            var sys = CTRL.SYS_Functions;
+            sys.Sys_Disable_External_Boards();
+            sys.Sys_Get_External_Boards_Status();
+            Assert.True(Until(() => !Sys.Ext_Boards_Enabled && line.Board.Memory[0xE9] == 0x80));
+
+            sys.Sys_Enable_External_Boards();
+            sys.Sys_Get_External_Boards_Status();
+            Assert.True(Until(() => Sys.Ext_Boards_Enabled && line.Board.Memory[0xE9] == 0));
+        }
+
+        // MenuSettingsPage Set: the three menu words chosen with the radio buttons are written and read back.
+        [Fact]
+        public void TheMenuSettingsSetWritesTheThreeMenus()
+        {
+            DataLister.AddDataList(DataLog.DLog);
+            DataLister.SetDiodeMenustatusWord("DS-DM");
+            DataLister.SetPulseMenustatusWord("RGL");
+            DataLister.SetHarmonicMenustatusWord("THG");
+            var sys = CTRL.SYS_Functions;
+            sys.Sys_Set_Diode_Menu(DataLister.DiodeMenuStatusWord.statusword());
+            sys.Sys_Set_Pulse_Menu(DataLister.PulseMenuStatusWord.statusword());
+            sys.Sys_Set_Harmonic_Menu(DataLister.HarmonicMenuStatusWord.statusword());
+            sys.Sys_Get_Diode_Menu();
+            sys.Sys_Get_Pulse_Menu();
+            sys.Sys_Get_Harmonic_Menu();
+            Assert.True(Until(() => Sys.DIODE_TYPE == SystemControl_Data.DiodeMenu.DS_DM
+                && Sys.PULSE_TYPE == SystemControl_Data.PulseMenu.RG_L_H && Sys.HARMONIC_TYPE == SystemControl_Data.HarmonicMenu.THG));
+        }
+
+        // MenuSettingsPage temperature-error label box: the label is written and read back.
+        [Fact]
+        public void ATemperatureErrorLabelIsWrittenAndReadBack()
+        {
+            CTRL.SYS_INFO_Funtions.Sys_Set_SHG_Lbl("S2");
+            CTRL.SYS_INFO_Funtions.Sys_Get_SHG_lbl();
+            Assert.True(Until(() => CTRL.SYS_INFO_Funtions.SYS_Info_Data.SHG_Label == "S2  "));
+        }
+
+        // ParameterLimitsPage boxes: each user limit is written and read back into the value the box binds.
+        [Theory]
+        [InlineData("LDD1", "12.34")]
+        [InlineData("LDD2", "5.5")]
+        [InlineData("PRF", "100000")]
+        [InlineData("Duty", "12.5")]
+        [InlineData("Ramp", "3.5")]
+        [InlineData("Power", "1.25")]
+        public void AUserLimitIsWrittenAndReadBack(string limit, string value)
+        {
+            Func<string> bound = null;
+            switch (limit)
+            {
+                case "LDD1": CTRL.D1_Functions.Set_UserCurrentLimit(value); CTRL.D1_Functions.Get_UserCurrentLimit(); bound = () => CTRL.D1_Functions.D1_Data.UserCurrentLimit; break;
+                case "LDD2": CTRL.D2_Functions.Set_UserCurrentLimit(value); CTRL.D2_Functions.Get_UserCurrentLimit(); bound = () => CTRL.D2_Functions.D2_Data.UserCurrentLimit; break;
+                case "PRF": CTRL.PULSE_Funtions.Set_UserPRFLimit_Low(value); CTRL.PULSE_Funtions.Get_UserPRFLimit_Low(); bound = () => CTRL.PULSE_Funtions.PULSE_DATA.PRFUserLimitMin; break;
+                case "Duty": CTRL.PULSE_Funtions.Set_UserDtyCtrlMax(value); CTRL.PULSE_Funtions.Get_UserDtyCtrlMax(); bound = () => CTRL.PULSE_Funtions.PULSE_DATA.DutyUserMax; break;
+                case "Ramp": CTRL.PULSE_Funtions.Set_UserRampMin(value); CTRL.PULSE_Funtions.Get_UserRampMin(); bound = () => CTRL.PULSE_Funtions.PULSE_DATA.RampTimeUserMin; break;
+                case "Power": CTRL.POWER_Functions.Set_ConstantPowerUserLimitHigh(value); CTRL.POWER_Functions.Get_ConstantPowerUserLimitHigh(); bound = () => CTRL.POWER_Functions.POW_DATA.UserConstantPowerHigh; break;
+            }
+            Assert.True(Until(() => bound() == value));
+        }
+
+        // ParameterLimitsPage enable box: the named bit of the overall word is set and the word sent
+        // (SetBit by name looks the position up with a MessageBox fallback, which Mono cannot load).
+        [Fact]
+        public void ALimitEnableBoxSetsItsBitInTheOverallWord()
+        {
+            DataLister.AddDataList(DataLog.DLog);
+            var overall = DataLister.GuiOverallStatusWord;
+            overall.SetBit(overall.statuslist().First(b => b.name == "PRF Limits").location, true);
+            CTRL.SYS_Functions.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
+            CTRL.SYS_Functions.Sys_Get_Gui_Overall();
+            Assert.True(Until(() => Sys.GuiOverall_Status_Word == "0100"));
         }
     }
 }
