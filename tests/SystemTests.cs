@@ -262,5 +262,15 @@ namespace ComTalk.Tests
             CTRL.SYS_Functions.Sys_Get_Gui_Overall();
             Assert.True(Until(() => Sys.GuiOverall_Status_Word == "0100"));
         }
+
+        // TestForm expected response: the reply header a command should get (memory reads answer NN FF).
+        [Theory]
+        [InlineData("0008", "0188")]
+        [InlineData("0209012C0000", "01FF")]
+        [InlineData("027F04000400", "04FF")]
+        public void TheExpectedResponseFollowsTheCommandTable(string command, string expected)
+        {
+            Assert.Equal(expected, CommandList.Commands.ExpectedResponse(command));
+        }
     }
 }

@@ -412,10 +412,9 @@ namespace CommandList
                 if (cs.HexCode == commandstring.Substring(2, 2))
                     response = cs.ReplyCode;
 
-                // For a command string longer than 11 characters, the reply is taken from
-                // characters 8 and 9 followed by "FF". This applies whatever code was sent,
-                // because the table always contains a "7F" entry.
-                if (String.Equals(cs.HexCode, "7F", StringComparison.Ordinal) && (commandstring.Length > 11))
+                // For a memory read ("7F") longer than 11 characters, the reply is taken from
+                // characters 8 and 9 (the words asked for) followed by "FF".
+                if (String.Equals(commandstring.Substring(2, 2), "7F", StringComparison.Ordinal) && (commandstring.Length > 11))
                     response = commandstring.Substring(8, 2) + "FF";
             }
             return response;
