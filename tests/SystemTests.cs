@@ -39,6 +39,28 @@ namespace ComTalk.Tests
             Assert.True(Status(s => !s.LDD_ON && !s.SHUTTER_ON));
         }
 
+        // ShutterButton_Click marks an open request: a status that still shows the shutter closed means no
+        // interlock (firmware up to 1.48), one that shows it open means the interlock is there.
+        [Fact]
+        public void AShutterOpenLeftClosedMarksTheInterlockMissing()
+        {
+            try
+            {
+                Sys.SHUTTER_OPEN_Sent = true;
+                Assert.True(Status(s => !s.SHUTTER_OPEN_Sent));
+                Assert.False(Sys.SHUTTER_INTERLOCK_CONNECTED);
+
+                CTRL.SYS_Functions.Sys_Shutter_ON();
+                Sys.SHUTTER_OPEN_Sent = true;
+                Assert.True(Status(s => s.SHUTTER_ON && s.SHUTTER_INTERLOCK_CONNECTED));
+            }
+            finally
+            {
+                CTRL.SYS_Functions.Sys_Shutter_OFF();
+                Sys.HasInterLock = true;
+            }
+        }
+
         // ComTalkHome keypad button through its view model: the label follows KEY_PAD_ON, the guard the key switch.
         [Fact]
         public void TheKeypadButtonTogglesEditingAndItsLabel()
