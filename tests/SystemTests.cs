@@ -59,6 +59,7 @@ namespace ComTalk.Tests
                 CTRL.SYS_Functions.Sys_Shutter_OFF();
                 Sys.HasInterLock = true;
             }
+            Assert.True(Status(s => !s.SHUTTER_ON));
         }
 
         // ComTalkHome keypad button through its view model: the label follows KEY_PAD_ON, the guard the key switch.
@@ -121,6 +122,7 @@ namespace ComTalk.Tests
                 line.Board.SetReading(0x79, "00000000");
                 alarms.Alarm_Diode_Temp_OFF();
             }
+            Assert.True(Until(() => line.Board.Memory[0xFD] == 0));
         }
 
         // InfoPage: each info-screen and welcome line is written and read back into the line the page binds.
