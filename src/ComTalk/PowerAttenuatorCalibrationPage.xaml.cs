@@ -236,8 +236,8 @@ namespace ComTalk
                 }
             }
             // Reads back from the device after a send or a parse failure, so the cell shows the
-            // device value and not the typed text. After the decrement, col_num is 0 for the 10%
-            // cell, so a 10% edit in row 0 reads the 0% value back.
+            // device value and not the typed text. After the decrement, col_num is 0 for the 1%
+            // cell, so a 1% edit in row 0 is read back by Get_0percent, which also reads row 0.
             if (row_num == 0 && col_num == 0)
             {
                 pwr_controls.Power_Get_0_percent();

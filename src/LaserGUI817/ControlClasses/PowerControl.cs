@@ -138,6 +138,9 @@ namespace LaserGUI817.ControlClasses
             else if (reg == Com_Utility.HexToInt(pa_table_mem_00))
             {
                 power_data.Rowoffset = Com_Utility.FormatData(cmd_data.Substring(8, 4), Com_Utility.STD_UNITS._1, Com_Utility.DIR.From_Port, Com_Utility.DATA_SIZE.Word);
+                // Get_0percent reads 11 words: the offset, then table row 0.
+                for (int i = 1; i < Com_Utility.HexToInt(cmd_data.Substring(4, 2)); i++)
+                    power_data[0, i - 1] = Com_Utility.FormatData(cmd_data.Substring((i + 2) * 4, 4), Com_Utility.STD_UNITS._1, Com_Utility.DIR.From_Port, Com_Utility.DATA_SIZE.Word);
             }
         }
 
