@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using LaserGUI817.ControlClasses;
+using LaserGUI817.DataModels;
 using Xunit;
 
 namespace ComTalk.Tests
@@ -74,6 +75,177 @@ namespace ComTalk.Tests
             File.WriteAllText(shape, "0%,1%\n1,2\n");
             Assert.Throws<FormatException>(() => Pwr.Power_Load_PA_Table(shape));
             Assert.Throws<OverflowException>(() => Pwr.Power_Load_PA_Table(PaFile((row, c) => "70000")));
+        }
+    }
+
+    /// <summary>MotorSettingsPage, MotorCalibrationPage and CMotorIndex: the motors through _Controller's motor functions.</summary>
+    [Collection("board")]
+    public class MotorTests
+    {
+        readonly BoardFixture line;
+        static _Controller C { get { return BoardFixture.CTRL; } }
+
+        public MotorTests(BoardFixture line) { this.line = line; }
+
+        int Word(int address) { return line.Board.Memory[address] << 8 | line.Board.Memory[address + 1]; }
+
+        /// <summary>The data words of the first request with this code that the board gets while send runs.</summary>
+        string Sent(string code, Action send)
+        {
+            string got = null;
+            Action<string, string> seen = (request, reply) => { if (got == null && request.Substring(2, 2) == code) got = request; };
+            line.Board.Answered += seen;
+            try
+            {
+                send();
+                Assert.True(BoardFixture.Until(() => got != null));
+                return got.Substring(4, got.Length - 8);
+            }
+            finally { line.Board.Answered -= seen; }
+        }
+
+        static Tuple<Action<string>, Action, MotorData> M(Action<string> set, Action get, MotorData data) { return Tuple.Create(set, get, data); }
+
+        [Fact]
+        public void EachMotorsIndexIsSetAndReadBack()
+        {
+            var motors = new[] {
+                M(C.PhaseMotorFunctions.Mtr_Set_Stepper_PM_Pos_to_Index, C.PhaseMotorFunctions.Mtr_Get_Stepper_Index_PM, C.PhaseMotorFunctions.PHASE_DATA.Phase_Match_Motor),
+                M(C.BeamMotorFunctions.Mtr_Set_Stepper_Beam_Pos_to_Index, C.BeamMotorFunctions.Mtr_Get_Stepper_Index_Beam, C.BeamMotorFunctions.Beam_Sep_Data.Beam_Sep_Motor),
+                M(C.X_MotorFunctions.Mtr_Set_Stepper_X_Pos_to_Index, C.X_MotorFunctions.Mtr_Get_Stepper_Index_X_Motor, C.X_MotorFunctions.X_DATA),
+                M(C.Y_MotorFunctions.Mtr_Set_Stepper_Y_Pos_to_Index, C.Y_MotorFunctions.Mtr_Get_Stepper_Index_Y_Motor, C.Y_MotorFunctions.Y_DATA),
+                M(C.PaMotorFunctions.Mtr_Set_Stepper_PA_Pos_to_Index, C.PaMotorFunctions.Mtr_Get_Stepper_Index_PA, C.PaMotorFunctions.PA_DATA),
+                M(C.Gen1_MotorFunctions.Mtr_Set_Stepper_Gen1_Pos_to_Index, C.Gen1_MotorFunctions.Mtr_Get_Stepper_Index_Gen1_Motor, C.Gen1_MotorFunctions.Gen1_DATA),
+                M(C.Gen2_MotorFunctions.Mtr_Set_Stepper_Gen2_Pos_to_Index, C.Gen2_MotorFunctions.Mtr_Get_Stepper_Index_Gen2_Motor, C.Gen2_MotorFunctions.Gen2_DATA),
+                M(C.Gen3_MotorFunctions.Mtr_Set_Stepper_Gen3_Pos_to_Index, C.Gen3_MotorFunctions.Mtr_Get_Stepper_Index_Gen3_Motor, C.Gen3_MotorFunctions.Gen3_DATA) };
+            for (int i = 0; i < motors.Length; i++) { motors[i].Item1((30000 + i).ToString()); motors[i].Item2(); }
+            for (int i = 0; i < motors.Length; i++)
+                Assert.True(BoardFixture.Until(() => motors[i].Item3.MotorIndex == (30000 + i).ToString()), motors[i].Item3.Name);
+        }
+
+        [Fact]
+        public void MovesAndHomeGoOutForTheirMotor()
+        {
+            Assert.Equal("02000064", Sent("61", () => C.X_MotorFunctions.Mtr_Move_X_Motor_CW("100")));
+            Assert.Equal("04000007", Sent("60", () => C.PaMotorFunctions.Mtr_Move_PA_Motor_CCW("7")));
+            Assert.Equal("03400000", Sent("63", () => C.Y_MotorFunctions.Mtr_Set_Y_To_Home()));
+        }
+
+        [Fact]
+        public void TuningToGreenMovesTheBeamToPosition0AndThePaTo1Percent()
+        {
+            // MotorSettingsPage.TuneToPosition(Green), then the PA position read-back of MotorCalibrationPage.
+            Assert.Equal("0000", Sent("6C", () => C.BeamMotorFunctions.Mtr_Move_Beam_To_Position(0)));
+            C.PaMotorFunctions.Mtr_Set_PA_To_Table_Index_Value("1.0");
+            C.PaMotorFunctions.Mtr_Get_PA_Table_Index();
+            Assert.True(BoardFixture.Until(() => C.POWER_Functions.POW_DATA.POWER_ATTEN == "1"));
+        }
+
+        [Fact]
+        public void MappingFlagsAreWrittenForTheMotorPairAndReadBack()
+        {
+            var x = C.X_MotorFunctions;
+            x.Mtr_X_Motor_Enable();
+            x.Mtr_X_Encoder_Enable();
+            x.Mtr_X_Home_Enable();
+            x.Mtr_Set_X_Channel_J6();
+            x.Mtr_X_Set_Board_ID("5");
+            // board id 5 in bits 0-2, channel bit 3, home bit 4, encoder bit 5, enable (active low) bits 6-7 clear
+            Assert.True(BoardFixture.Until(() => line.Board.Memory[0x0772] == 0x3D));
+
+            x.X_DATA.Mapping = new bool[8];
+            C.MtrFunctions.Mtr_Get_Mapping_14();
+            Assert.True(BoardFixture.Until(() => x.X_DATA.BoardID == 5));
+            Assert.True(x.X_DATA.Enabled && x.X_DATA.Encoder_Enabled && x.X_DATA.Home_Enabled && x.X_DATA.Channel);
+
+            x.Mtr_X_Motor_Disable();
+            C.MtrFunctions.Mtr_Get_Mapping_14();
+            Assert.True(BoardFixture.Until(() => line.Board.Memory[0x0772] == 0xFD));
+            Assert.True(BoardFixture.Until(() => !x.X_DATA.Enabled));
+        }
+
+        [Fact]
+        public void SpeedDividerAndReverseAreWrittenAndReadBack()
+        {
+            C.MtrFunctions.Mtr_Get14_SpeedDiv_nDir();   // the pair's other speed must be known first
+            Assert.True(BoardFixture.Until(() => C.Y_MotorFunctions.Y_DATA.SpeedDiv != ""));
+            C.X_MotorFunctions.Mtr_Set_X_mtr_Speed_Div("10");
+            C.X_MotorFunctions.Mtr_Set_X_Dir_CCW();
+            Assert.True(BoardFixture.Until(() => line.Board.Memory[0x0782] == 0x8A));
+
+            C.X_MotorFunctions.X_DATA.SpeedDiv = "";
+            C.X_MotorFunctions.X_DATA.Direction = MotorControl.Dir.CW;
+            C.MtrFunctions.Mtr_Get14_SpeedDiv_nDir();
+            Assert.True(BoardFixture.Until(() => C.X_MotorFunctions.X_DATA.SpeedDiv == "10"));
+            Assert.True(C.X_MotorFunctions.X_DATA.Reverse);
+        }
+
+        [Fact]
+        public void CurrentAndMicrostepAreWrittenTogetherAndReadBack()
+        {
+            var pa = C.PaMotorFunctions;
+            pa.Mtr_Set_PA_Current(3);   // 1/2 A, with the microstep held (full step at first)
+            pa.Mtr_Get_PA_Microstep_Current();
+            Assert.True(BoardFixture.Until(() => pa.PA_DATA.Current == MotorControl._Current._1_2Amp));
+            pa.Mtr_Set_PA_Microstep(2);   // quarter step, with the current just read
+            pa.Mtr_Get_PA_Microstep_Current();
+            Assert.True(BoardFixture.Until(() => pa.PA_DATA.MICRO_Step == MotorControl.MicroStep.Quarter));
+            Assert.Equal(0x27FF, Word(0x0768));
+        }
+
+        [Fact]
+        public void LimitsHomeSettingsAndHoursReadBackFromMemory()
+        {
+            var pm = C.PhaseMotorFunctions;
+            var beam = C.BeamMotorFunctions;
+            var crystal = C.CrysMotorFunctions;
+            pm.Mtr_Set_Phase_Match_High_Limit("5000"); pm.Mtr_Get_Phase_Match_High_Limit();
+            pm.Mtr_Set_Phase_Match_Low_Limit("1200"); pm.Mtr_Get_Phase_Match_Low_Limit();
+            C.Y_MotorFunctions.Mtr_Set_Y_HomeRange("321"); C.Y_MotorFunctions.Mtr_Get_Y_HomeRange();
+            C.Gen2_MotorFunctions.Mtr_Set_Gen2_HomePosition("654"); C.Gen2_MotorFunctions.Mtr_Get_Gen2_HomePosition();
+            beam.Mtr_Set_Beam_Hrs(3, "12.5"); beam.Mtr_Get_Beam_Hrs(3);
+            beam.Mtr_Set_Beam_Hrs_History(9, "99.9"); beam.Mtr_Get_Beam_Hrs_History(9);
+            crystal.Mtr_Crys_Set_Hrs(2, 3, "7.5"); crystal.Mtr_Crys_Get_Hrs(2, 3);
+            crystal.Mtr_Crys_Set_Hrs_Hist(5, 5, "8.5"); crystal.Mtr_Crys_Get_Hrs_Hist(5, 5);
+
+            Assert.True(BoardFixture.Until(() => crystal.CRYS_DATA.Hrs_Hist_Table[5][5] == "8.5"));
+            Assert.Equal("5000", pm.PHASE_DATA.High_Limit);
+            Assert.Equal("1200", pm.PHASE_DATA.Low_Limit);
+            Assert.Equal("321", C.Y_MotorFunctions.Y_DATA.HomeRange);
+            Assert.Equal("654", C.Gen2_MotorFunctions.Gen2_DATA.HomePos);
+            Assert.Equal("12.5", beam.Beam_Sep_Data.Hrs_table[3].ROW);
+            Assert.Equal("99.9", beam.Beam_Sep_Data.Hrs_Hist_Table[9].ROW);
+            Assert.Equal("7.5", crystal.CRYS_DATA.Hrs_Table[3][2]);
+        }
+
+        [Fact]
+        public void BeamAndCrystalPositionIndexesAreSetAndReadBack()
+        {
+            var beam = C.BeamMotorFunctions;
+            var crystal = C.CrysMotorFunctions;
+            beam.Mtr_Set_BeamP7_Index("2700"); beam.Mtr_Get_BeamP7_Index();
+            crystal.Mtr_Set_Crys_X4_Index("1400"); crystal.Mtr_Get_Crys_X4_Index();
+            crystal.Mtr_Set_Crys_Y5_Index("1500"); crystal.Mtr_Get_Crys_Y5_Index();
+            Assert.True(BoardFixture.Until(() => crystal.CRYS_DATA.Y5 == "1500"));
+            Assert.Equal("2700", beam.Beam_Sep_Data.X7);
+            Assert.Equal("1400", crystal.CRYS_DATA.X4);
+            Assert.Equal("0500", Sent("6B", () => crystal.Mtr_Move_Crys_To_XY("5", "0")));
+        }
+
+        [Fact]
+        public void ShutterLocksAreWrittenAsOneWordAndReadBack()
+        {
+            var general = C.MtrFunctions.General_Data;
+            C.Y_MotorFunctions.Mtr_Y_ShutterLock_Enable();
+            C.MtrFunctions.Mtr_Disable_ShutterInterlock();
+            Assert.True(BoardFixture.Until(() => (Word(0x078E) & 0xE8) == 0xE8));   // Y lock bit 3, interlock off: bits 5-7
+
+            general.ShutterData = new bool[16];
+            C.MtrFunctions.Mtr_Get_ShutterInterlockStatus();
+            Assert.True(BoardFixture.Until(() => general.YShutterLock));
+            Assert.False(general.ShutterLock_Enabled);
+            C.MtrFunctions.Mtr_Enable_ShutterInterlock();
+            C.Y_MotorFunctions.Mtr_Y_ShutterLock_Disable();
         }
     }
 }

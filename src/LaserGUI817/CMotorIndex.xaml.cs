@@ -1064,11 +1064,9 @@ namespace LaserGUI817
                         // rather than skipping it.
                         if (Double.TryParse(beam_functions.Beam_Sep_Data.Hrs_table[i].ROW, out row_val))
                         {
-                            // The clamp compares row_val / 10 with 6553.5 but stores 6553.5
-                            // itself, so any entry above 65535 is sent as 6553.5, and an entry
-                            // from 6553.6 up to 65535 is sent unchanged. Example: 70000 is sent as
-                            // 6553.5, 7000 is sent as 7000. Negative entries are sent as 0.
-                            if ((row_val / 10) > 6553.5)
+                            // Hours go to the device in tenths, one word, so entries above
+                            // 6553.5 are sent as 6553.5. Negative entries are sent as 0.
+                            if (row_val > 6553.5)
                             {
                                 row_val = 6553.5;
                             }
@@ -1095,7 +1093,7 @@ namespace LaserGUI817
                     {
                         if (Double.TryParse(beam_functions.Beam_Sep_Data.Hrs_Hist_Table[i].ROW, out row_val))
                         {
-                            if ((row_val / 10) > 6553.5)
+                            if (row_val > 6553.5)
                             {
                                 row_val = 6553.5;
                             }
@@ -1129,7 +1127,7 @@ namespace LaserGUI817
                             // that swap so each cell goes to the same device slot.
                             if (Double.TryParse(crystal_functions.CRYS_DATA.Hrs_Table[i][j], out row_val))
                             {
-                                if ((row_val / 10) > 6553.5)
+                                if (row_val > 6553.5)
                                 {
                                     row_val = 6553.5;
                                 }
@@ -1160,7 +1158,7 @@ namespace LaserGUI817
                         {
                             if (Double.TryParse(crystal_functions.CRYS_DATA.Hrs_Hist_Table[i][j], out row_val))
                             {
-                                if ((row_val / 10) > 6553.5)
+                                if (row_val > 6553.5)
                                 {
                                     row_val = 6553.5;
                                 }
