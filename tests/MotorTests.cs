@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using LaserGUI817.ControlClasses;
 using LaserGUI817.DataModels;
@@ -246,6 +247,40 @@ namespace ComTalk.Tests
             Assert.False(general.ShutterLock_Enabled);
             C.MtrFunctions.Mtr_Enable_ShutterInterlock();
             C.Y_MotorFunctions.Mtr_Y_ShutterLock_Disable();
+        }
+
+        [Fact]
+        public void RelativeMovesStayWithinTheIndexRange()
+        {
+            // The wavelength tuning's Move stage and Mtr_Move_Motor_To_Index, judged against the last index read.
+            var beam = C.BeamMotorFunctions;
+            beam.Mtr_Set_Stepper_Beam_Pos_to_Index("100");
+            beam.Mtr_Get_Stepper_Index_Beam();
+            Assert.True(BoardFixture.Until(() => beam.Beam_Sep_Data.Beam_Sep_Motor.MotorIndex == "100"));
+            Assert.Throws<IndexOutOfRangeException>(() => beam.Mtr_Move_Motor(-101));
+            Assert.Throws<IndexOutOfRangeException>(() => beam.Mtr_Move_Motor(65436));
+            Assert.Equal("01000064", Sent("60", () => beam.Mtr_Move_Motor(-100)));
+            Assert.Equal("010000C8", Sent("61", () => beam.Mtr_Move_Motor_To_Index("300")));
+        }
+
+        [Fact]
+        public void RequestsOutsideTheirRangeSendNothing()
+        {
+            var sent = new List<string>();
+            Action<string, string> seen = (request, reply) => { lock (sent) if ("7E 70 6C 61".Contains(request.Substring(2, 2))) sent.Add(request.Substring(2, 2)); };
+            line.Board.Answered += seen;
+            try
+            {
+                C.X_MotorFunctions.Mtr_X_Set_Board_ID("8");                     // board ids 0-7
+                C.PaMotorFunctions.Mtr_Set_PA_To_Table_Index_Value("100.5");    // attenuation 0-100 %
+                C.POWER_Functions.Power_Set_PA_Table("1", 10, 0);               // PA table rows 0-9
+                C.BeamMotorFunctions.Mtr_Move_Beam_To_Position(10);             // beam positions 0-9
+                C.CrysMotorFunctions.Mtr_Crys_Set_Hrs(6, 0, "1");               // crystal cells 6 x 6
+                C.X_MotorFunctions.Mtr_Move_X_Motor_CW("1");
+                Assert.True(BoardFixture.Until(() => { lock (sent) return sent.Contains("61"); }));
+                Assert.Equal(new[] { "61" }, sent);
+            }
+            finally { line.Board.Answered -= seen; }
         }
     }
 }
