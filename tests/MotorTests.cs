@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Windows.Threading;
 using LaserGUI817.ControlClasses;
 using LaserGUI817.DataModels;
 using Xunit;
@@ -281,6 +283,43 @@ namespace ComTalk.Tests
                 Assert.Equal(new[] { "61" }, sent);
             }
             finally { line.Board.Answered -= seen; }
+        }
+
+        /// <summary>Runs this thread's dispatcher (MotorControl's move timers tick on it) until done or the time runs out.</summary>
+        static bool Pump(Func<bool> done, int milliseconds)
+        {
+            var frame = new DispatcherFrame();
+            var clock = Stopwatch.StartNew();
+            var poll = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(50) };
+            poll.Tick += (s, e) => { if (done() || clock.ElapsedMilliseconds > milliseconds) frame.Continue = false; };
+            poll.Start();
+            Dispatcher.PushFrame(frame);
+            poll.Stop();
+            return done();
+        }
+
+        [Fact]
+        public void ALongMoveGoesInChunksAndRelabelsTheIndexAtTheLimit()
+        {
+            // MoveMotorInfiniteSteps, as the wavelength tuning's Tune stage drives the beam motor.
+            var beam = C.BeamMotorFunctions;
+            var motor = beam.Beam_Sep_Data.Beam_Sep_Motor;
+            beam.Mtr_Set_Stepper_Beam_Pos_to_Index("64000");
+            beam.Mtr_Get_Stepper_Index_Beam();
+            Assert.True(BoardFixture.Until(() => motor.MotorIndex == "64000"));
+            int offset = motor.MotorOffset;
+            var sent = new List<string>();
+            Action<string, string> seen = (request, reply) => { if ("61 63".Contains(request.Substring(2, 2))) lock (sent) sent.Add(request.Substring(2, 10)); };
+            line.Board.Answered += seen;
+            try
+            {
+                beam.Mtr_Move_Motor(65000, 1000, 1500);
+                Assert.True(Pump(() => !motor.MovementTimerOn, 40000));
+            }
+            finally { line.Board.Answered -= seen; }
+            // 1000 steps to the limit, the index relabelled 1000, then the 500 left
+            Assert.Equal(new[] { "61010003E8", "63010003E8", "61010001F4" }, sent);
+            Assert.Equal(offset + 64000, motor.MotorOffset);
         }
     }
 }
