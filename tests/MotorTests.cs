@@ -38,12 +38,16 @@ namespace ComTalk.Tests
         }
 
         [Fact]
-        public void EditingThe1PercentCellReadsItBackThroughThe0PercentRead()
+        public void AnEditedCellIsReadBack()
         {
-            // The page's cell edit in row 0, column 1%: a write of device cell (0,0), then Get_0percent.
+            // A cell edit (page grid, CPowerAtten) writes one device cell and reads it back; in row 0,
+            // column 1%, the page reads it back through Get_0percent.
+            Pwr.Power_Set_PA_Table("777", 4, 7);
+            Pwr.Power_Get_PA_Table(4, 7);
             Pwr.Power_Set_PA_Table("4321", 0, 0);
             Pwr.Power_Get_0_percent();
             Assert.True(BoardFixture.Until(() => Pwr.POW_DATA[0, 0] == "4321"));
+            Assert.Equal("777", Pwr.POW_DATA[4, 7]);
         }
 
         // The page's save layout: a header row, then for each grid row its 0%..10% cells and its name.
