@@ -144,7 +144,7 @@ namespace ComTalk
                            else
                            _Controller.CMD_CTRL.D2_Functions.D2_Set_Current("" + (ct + i_high));
                        }
-                       else if ((ct + diode_change) > (ct - i_low))
+                       else if ((ct + diode_change) < (ct - i_low))
                        {
                            if (_Controller.CMD_CTRL.POWER_Functions.POW_DATA.Ldd1Selected)
                            _Controller.CMD_CTRL.D1_Functions.D1_Set_Current("" + (ct - i_low));                          
