@@ -236,7 +236,7 @@ namespace LaserGUI817.ControlClasses
                 return;
             }
             this.streamwrite.WriteLine("Logging Started: {0}", DateTime.Now);
-            this.writeoutstring.Append("Time, ");
+            this.writeoutstring.Clear().Append("Time, ");
 
             this.D1_Stat.IsLoggingInfo = this.D2_Stat.IsLoggingInfo = this.LogDiode;
             this.Prf_Stat.IsLoggingInfo = this.LogPulse;
