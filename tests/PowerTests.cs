@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Caliburn.Micro;
 using ComTalk.Enums;
+using ComTalk.Services;
 using ComTalk.ViewModels;
 using LaserGUI817.ControlClasses;
 using Xunit;
@@ -24,9 +26,9 @@ namespace ComTalk.Tests
         void DlsPower(params double[] watts)
         {
             line.Board.SetReading(0x13, string.Concat(watts.Select(w => ((int)(w * 100)).ToString("X4"))));
-            string laser = watts[4].ToString();
+            string laser = watts[4].ToString(), shg = watts[5].ToString();
             Power.Power_Get_DLS();
-            Assert.True(Until(() => Power.POW_DATA.LASER_POWER == laser));
+            Assert.True(Until(() => Power.POW_DATA.LASER_POWER == laser && Power.POW_DATA.SHG_POWER == shg));
         }
 
         [Fact]
@@ -206,6 +208,114 @@ namespace ComTalk.Tests
             Assert.Throws<FormatException>(() => Pmon.PMON_Load_Table_File(file));
             File.WriteAllText(file, rows("1").Replace(",PM SHG", ""));
             Assert.Throws<FormatException>(() => Pmon.PMON_Load_Table_File(file));
+        }
+
+        [Theory]
+        [InlineData("WaitTime", "", "A value is required")]
+        [InlineData("WaitTime", "2.5", "This value should a number")]
+        [InlineData("WaitTime", "3", "")]
+        [InlineData("PowerFactor", "", "Power calibration factor is required")]
+        [InlineData("PowerFactor", "x1", "The power calibration factor should be a number")]
+        [InlineData("PowerFactor", "1.5", "")]
+        public void FeedbackEntriesAreValidated(string property, string value, string error)
+        {
+            var model = new HarmonicFeedbackControlViewModel(new HarmonicFeedbackControlService());
+            typeof(HarmonicFeedbackControlViewModel).GetProperty(property).SetValue(model, value, null);
+
+            Assert.Equal(error, model[property]);
+            Assert.Equal(error, model.Error);
+        }
+
+        /// <summary>
+        /// A crystal pair for the stand-in: the laser power peaks at 10 W with SHG at 45.6 and THG at
+        /// 50 degrees, falling off by 5 W per square degree, and follows each 7B set-point frame.
+        /// </summary>
+        void Crystals(string request, string reply)
+        {
+            if (!request.StartsWith("087B")) return;
+            double shg = Convert.ToInt32(request.Substring(12, 4), 16) / 10.0, thg = Convert.ToInt32(request.Substring(16, 4), 16) / 10.0;
+            double watts = Math.Max(0, 10 - 5 * (shg - 45.6) * (shg - 45.6) - 5 * (thg - 50) * (thg - 50));
+            line.Board.SetReading(0x13, new string('0', 16) + ((int)Math.Round(watts * 100)).ToString("X4") + "0000");
+        }
+
+        HarmonicFeedbackControlViewModel PoweredFeedback()
+        {
+            line.Board.PowerSwitchOn = true;
+            line.Board.Answered += Crystals;
+            CTRL.SYS_Functions.Sys_Get_Status();
+            CTRL.PE_Functions.PE_Set_Energy("100");
+            Power.POW_DATA.SelectedPower = 4;
+            CTRL.TEMP_Functions.Temp_Set_Norm("50", TemperatureControl.TEMPERATURE.THG);
+            CTRL.TEMP_Functions.Temp_Set_Norm("45", TemperatureControl.TEMPERATURE.SHG);
+            var service = new HarmonicFeedbackControlService { SetWaitTime = 300 };
+            var model = new HarmonicFeedbackControlViewModel(service) { WaitTime = "0" };
+            Assert.True(Until(() => model.CanOptimizeCrystals && model.LaserPower == "8.20 W"));
+            return model;
+        }
+
+        void Unpower()
+        {
+            line.Board.Answered -= Crystals;
+            line.Board.PowerSwitchOn = false;
+            CTRL.SYS_Functions.Sys_Get_Status();
+            line.Board.SetReading(0x13, new string('0', 24));
+            Assert.True(Until(() => !CTRL.SYS_Functions.SYS_DATA.PWR_SW_ON));
+        }
+
+        [Fact]
+        public void OptimizingSetsBothCrystalsToTheirPeakPower()
+        {
+            try
+            {
+                var model = PoweredFeedback();
+                model.OptimizeCrystals();
+                Assert.True(Until(() => model.CanStopCalibration, 2000));
+                Assert.True(Until(() => !model.CanStopCalibration, 60000));
+
+                var temp = CTRL.TEMP_Functions.Temp_Data;
+                Assert.Equal(new[] { "45.6", "50" }, new[] { temp.SHG_Normal, temp.THG_Normal });
+                Assert.Equal(new[] { "10.00 W", "45.6 °C" }, new[] { model.PeakLaserPower, model.PeakShgTemperature });
+            }
+            finally { Unpower(); }
+        }
+
+        [Fact]
+        public void StopEndsTheOptimizationWhereItIs()
+        {
+            try
+            {
+                var model = PoweredFeedback();
+                model.OptimizeCrystals();
+                Assert.True(Until(() => model.Status.StartsWith("Setting THG"), 10000));
+                model.StopCalibration();
+                Assert.False(model.CanStopCalibration);
+                Thread.Sleep(1000);
+                string thg = CTRL.TEMP_Functions.Temp_Data.THG_Normal;
+                Thread.Sleep(1000);
+
+                Assert.Equal(thg, CTRL.TEMP_Functions.Temp_Data.THG_Normal);
+                Assert.Equal("45", CTRL.TEMP_Functions.Temp_Data.SHG_Normal);
+                Assert.True(model.CanOptimizeCrystals);
+            }
+            finally { Unpower(); }
+        }
+
+        [Fact]
+        public void OptimizingNeedsThePowerSwitchAndPec100()
+        {
+            var model = new HarmonicFeedbackControlViewModel(new HarmonicFeedbackControlService());
+            Assert.False(model.CanOptimizeCrystals);
+            try
+            {
+                line.Board.PowerSwitchOn = true;
+                CTRL.SYS_Functions.Sys_Get_Status();
+                CTRL.PE_Functions.PE_Set_Energy("50");
+                CTRL.PE_Functions.PE_Get_Energy();
+                Assert.True(Until(() => CTRL.SYS_Functions.SYS_DATA.PWR_SW_ON && CTRL.PE_Functions.PE_DATA.PULSE_ENERGY == "50"));
+                Assert.False(model.CanOptimizeCrystals);
+                Assert.StartsWith("PEC must be set to 100%", model.Status);
+            }
+            finally { Unpower(); }
         }
     }
 }

@@ -86,36 +86,40 @@ namespace ComTalk.Tests
             Temp.GetOvenSelections();
             Assert.True(Until(() => Temp.Temp_Data.Dummy_Chosen_Nibble != null));
             Temp.SaveOvenSelections(0, 2, 9);
-            Temp.Temp_Data.SHG_Chosen_Oven = 5;
+            Temp.Temp_Data.FHG_Chosen_Oven = 5;
             Temp.GetOvenSelections();
 
-            Assert.True(Until(() => Temp.Temp_Data.SHG_Chosen_Oven == 0));
-            Assert.Equal(2, Temp.Temp_Data.THG_Chosen_Oven);
-            Assert.Equal(-1, Temp.Temp_Data.FHG_Chosen_Oven);
+            Assert.True(Until(() => Temp.Temp_Data.FHG_Chosen_Oven == -1));
+            Assert.Equal(new[] { 0, 2 }, new[] { Temp.Temp_Data.SHG_Chosen_Oven, Temp.Temp_Data.THG_Chosen_Oven });
         }
 
         [Fact]
         public void OvenStandardAndLimitBitsAndRangesAreSaved()
         {
             var data = Temp.Temp_Data;
-            data.THG_Standard = false;
-            data.THG_Limits_Enabled = true;
-            data.THG_Low_Limit = "40.5";
-            data.THG_High_Limit = "62";
-            Temp.SaveOvenSettingsBits();
-            Temp.SetRange_Low(data.THG_Low_Limit, T.THG);
-            Temp.SetRange_High(data.THG_High_Limit, T.THG);
-            data.Temp_Standards_n_Limits = new bool[16];
-            data.THG_Low_Limit = data.THG_High_Limit = "0";
-            Temp.GetOvenSettingsBits();
-            Temp.GetRange_Low(T.THG);
-            Temp.GetRange_High(T.THG);
+            var before = (bool[])data.Temp_Standards_n_Limits.Clone();
+            try
+            {
+                data.THG_Standard = false;
+                data.THG_Limits_Enabled = true;
+                data.THG_Low_Limit = "40.5";
+                data.THG_High_Limit = "62";
+                Temp.SaveOvenSettingsBits();
+                Temp.SetRange_Low(data.THG_Low_Limit, T.THG);
+                Temp.SetRange_High(data.THG_High_Limit, T.THG);
+                data.Temp_Standards_n_Limits = new bool[16];
+                data.THG_Low_Limit = data.THG_High_Limit = "0";
+                Temp.GetOvenSettingsBits();
+                Temp.GetRange_Low(T.THG);
+                Temp.GetRange_High(T.THG);
 
-            Assert.True(Until(() => data.THG_High_Limit == "62"));
-            Assert.Equal("40.5", data.THG_Low_Limit);
-            Assert.True(data.THG_Limits_Enabled);
-            Assert.False(data.THG_Standard);
-            Assert.True(data.SHG_Standard);
+                Assert.True(Until(() => data.THG_High_Limit == "62"));
+                Assert.Equal("40.5", data.THG_Low_Limit);
+                Assert.True(data.THG_Limits_Enabled);
+                Assert.False(data.THG_Standard);
+                Assert.True(data.SHG_Standard);
+            }
+            finally { data.Temp_Standards_n_Limits = before; Temp.SaveOvenSettingsBits(); }
         }
 
         [Fact]
@@ -147,8 +151,8 @@ namespace ComTalk.Tests
 
                 burst.RGH_Has_Timing_Board = false;
                 Temp.SHGOven_Get_Data();
-                Assert.True(Until(() => Temp.Temp_Data.SHG_Oven_Act_Temp == "45.26"));
-                Assert.Equal(new[] { "45", "100" }, new[] { Temp.Temp_Data.SHG_Oven_Set_Temp, Temp.Temp_Data.SHG_Oven_Pwm_value });
+                Assert.True(Until(() => Temp.Temp_Data.SHG_Oven_Reserved_Val == "0"));
+                Assert.Equal(new[] { "45.26", "45", "100" }, new[] { Temp.Temp_Data.SHG_Oven_Act_Temp, Temp.Temp_Data.SHG_Oven_Set_Temp, Temp.Temp_Data.SHG_Oven_Pwm_value });
             }
             finally
             {
@@ -198,7 +202,7 @@ namespace ComTalk.Tests
                 line.Board.SetReading(0x79, "000C0001");
                 Alarms.Alarm_Poll_Errors();
 
-                Assert.True(Until(() => Alarms.ALARM_DATA.SYS_ERRORS.Count == 1));
+                Assert.True(Until(() => Alarms.ALARM_DATA.SYS_ERRORS.Count == 1 && Alarms.ALARM_DATA.ALARM_ERRORS.Count == 1));
                 Assert.Equal(new[] { "3: " }, Alarms.ALARM_DATA.ALARM_ERRORS.Select(e => e.Substring(0, 3)));
             }
             finally { line.Board.SetReading(0x79, "00000000"); Alarms.Alarms_Clear_All(); Alarms.Alarm_Get_Alarms(); }
