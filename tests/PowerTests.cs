@@ -122,10 +122,15 @@ namespace ComTalk.Tests
                 Assert.Equal(5, data.CalculateCurrentChange(), 6);
                 DlsPower(0, 0, 0, 0, 12.5, 0);
                 Assert.Equal(-4, data.CalculateCurrentChange(), 6);
+                data.Ldd1Selected = false;
+                CTRL.D2_Functions.D2_Set_Current("10");
+                CTRL.D2_Functions.D2_Get_Current();
+                Assert.True(Until(() => CTRL.D2_Functions.D2_Data.Current == "10"));
+                Assert.Equal(-2, data.CalculateCurrentChange(), 6);
                 data.ConstantPowerEnabled = false;
                 Assert.Equal(0, data.CalculateCurrentChange());
             }
-            finally { data.Reset(); CTRL.D1_Functions.D1_Set_Current("0"); DlsPower(0, 0, 0, 0, 0, 0); }
+            finally { data.Reset(); CTRL.D1_Functions.D1_Set_Current("0"); CTRL.D2_Functions.D2_Set_Current("0"); DlsPower(0, 0, 0, 0, 0, 0); }
         }
 
         [Fact]
