@@ -304,7 +304,6 @@ namespace LaserGUI817.ControlClasses
                     break;
             }
 
-            // Single entries use the scale of 1 of whole-table writes and all reads.
             string d = Com_Utility.FormatData(data, Com_Utility.STD_UNITS._1, Com_Utility.DIR.To_Port, Com_Utility.DATA_SIZE.Word);
             string a = Com_Utility.IntToHex(index);
             Com_Utility.SendRequest(this.ID + a + d, Com_Utility.MODE.MemoryWrite, 1);
