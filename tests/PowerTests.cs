@@ -285,6 +285,18 @@ namespace ComTalk.Tests
         }
 
         [Fact]
+        public void ThePowerFactorScalesTheShownPower()
+        {
+            try
+            {
+                var model = PoweredFeedback();
+                model.PowerFactor = "2";
+                Assert.Equal("16.40 W", model.LaserPower);
+            }
+            finally { Unpower(); }
+        }
+
+        [Fact]
         public void StopEndsTheOptimizationWhereItIs()
         {
             try

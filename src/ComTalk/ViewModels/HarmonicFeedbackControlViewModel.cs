@@ -269,8 +269,9 @@ namespace ComTalk.ViewModels
 
         private string FormatPower(decimal power)
         {
-            // Two decimals plus a unit, e.g. 1.5 becomes "1.50 W".
-            return string.Format("{0:F2} W", power);
+            // Scaled by the power calibration factor, with two decimals plus a unit, e.g. 1.5
+            // with a factor of 1 becomes "1.50 W".
+            return string.Format("{0:F2} W", power * _factor);
         }
 
         private void CreateNewCancellationTokenSource()
