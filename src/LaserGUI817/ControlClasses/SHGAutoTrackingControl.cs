@@ -934,6 +934,7 @@ namespace LaserGUI817.ControlClasses
                 return;
             }
             shgAutoData.Current_Offset ="" + result;
+            phase_control.PHASE_DATA.Phase_Match_Motor.MotorOffset = result;
         }
 
         void currentoffsethigh_TextChanged(object sender, TextChangedEventArgs e)
