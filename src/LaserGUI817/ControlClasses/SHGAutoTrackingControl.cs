@@ -1462,7 +1462,7 @@ namespace LaserGUI817.ControlClasses
                 {
                     tuning_Q.Enqueue(new TuningStruct(Stages.Tune, shgAutoData.CurrentXtalHomeA, shgAutoData.CurrentRange_HomeWL, shgAutoData.CurrentRange_Scale, range));
                 }
-                tuning_Q.Enqueue(new TuningStruct(Stages.Lock, 0, 0, 0, 0));
+                tuning_Q.Enqueue(new TuningStruct(Stages.Lock, 0, 0, 0, range));
             }
 
 
