@@ -1541,15 +1541,18 @@ namespace LaserGUI817.ControlClasses
             double xmin, xmid, xmax, xha, xhb, xslope;
             bool xmulti;
 
+            // The columns are those the page saves from the crystal grid, in AutoCrystal_Data's
+            // property order: HomeBWith1stRange, CrystalNumber, MultipleTuningRanges, Min, Mid,
+            // Max, Home A, Home B, Scale.
             for (int i = 1; i < filelist.Count && i < 6; i++) //skip the header line of the file
             {
-                double.TryParse(filelist[i][1], out xmin);
-                double.TryParse(filelist[i][2], out xmid);
-                double.TryParse(filelist[i][3], out xmax);
-                double.TryParse(filelist[i][4], out xha);
-                double.TryParse(filelist[i][5], out xhb);
-                double.TryParse(filelist[i][6], out xslope);
-                bool.TryParse(filelist[i][7], out xmulti);
+                double.TryParse(filelist[i][3], out xmin);
+                double.TryParse(filelist[i][4], out xmid);
+                double.TryParse(filelist[i][5], out xmax);
+                double.TryParse(filelist[i][6], out xha);
+                double.TryParse(filelist[i][7], out xhb);
+                double.TryParse(filelist[i][8], out xslope);
+                bool.TryParse(filelist[i][2], out xmulti);
 
                 shgAutoData.Crystals[i - 1].MinWavelength = "" + xmin;
                 shgAutoData.Crystals[i - 1].MidWavelength = "" + xmid;
