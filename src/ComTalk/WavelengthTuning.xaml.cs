@@ -601,7 +601,7 @@ namespace ComTalk
                 bindPower.Mode = BindingMode.OneWay;
                 WaveLengthRangeTextBlock.SetBinding(TextBlock.TextProperty, bindPower);
 
-                wave_control.WaveLength_Data.TuneWavelengthTo = wave_control.WaveLength_Data.HarmonicDisplayedWL + "";
+                wave_control.WaveLength_Data.TuneWavelengthTo = wave_control.WaveLength_Data.Current_Wavelength;
             }
             else{
                 bindPower = new Binding("HarmonicDisplayedWL");
