@@ -615,7 +615,7 @@ namespace ComTalk
                 WaveLengthRangeTextBlock.SetBinding(TextBlock.TextProperty, bindPower);
 
 
-                wave_control.WaveLength_Data.TuneWavelengthTo = wave_control.WaveLength_Data.Current_Wavelength;
+                wave_control.WaveLength_Data.TuneWavelengthTo = wave_control.WaveLength_Data.HarmonicDisplayedWL + "";
             }
 
             bindPower = new Binding("ScanDelayTime");
