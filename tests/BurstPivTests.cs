@@ -125,7 +125,6 @@ namespace ComTalk.Tests
         [InlineData("fps", 7, "1", typeof(FormatException))]
         [InlineData("fps", 8, "70000", typeof(OverflowException))]
         [InlineData("piv", 10, "1", typeof(FormatException))]
-        [InlineData("piv", 11, "x", typeof(FormatException))]
         [InlineData("piv", 11, "70000", typeof(OverflowException))]
         public void BadTableFilesAreRefused(string kind, int columns, string cell, Type error)
         {

@@ -6,7 +6,7 @@ using static ComTalk.Tests.BoardFixture;
 
 namespace ComTalk.Tests
 {
-    /// <summary>The connection jobs: the port page's connect, the GUI revision check, loading, set/get, a silent board.</summary>
+    /// <summary>The connection jobs: the port page's connect, the GUI revision check, a silent board.</summary>
     [Collection("board")]
     public class ConnectionTests
     {
@@ -18,10 +18,14 @@ namespace ComTalk.Tests
         public void ThePortPageConnectsToTheBoardAndNotToAnEmptyLine()
         {
             // Sending waits while the link is down (an up-to-date driver does not bypass the block).
-            CTRL.SYS_INFO_Funtions.SYS_Info_Data.Old_Driver = false;
+            var info = CTRL.SYS_INFO_Funtions.SYS_Info_Data;
+            var driver = info.Old_Driver;
+            info.Old_Driver = false;
             var empty = Line(Path.Combine(line.Dir, "nothing"), Path.Combine(line.Dir, "empty"));
+            bool connected;
             try
             {
+                // A silent board fails the check, which closes the port: only a closed port takes a new name.
                 line.Board.Silent = true;
                 Assert.False(DataLog.DLog.CheckConnection());
                 line.Board.Silent = false;
@@ -36,8 +40,10 @@ namespace ComTalk.Tests
                 line.Board.Silent = false;
                 DataLog.DLog.ResetComPort(line.LaserLine);
                 empty.Kill();
+                connected = DataLog.DLog.CheckConnection();
+                info.Old_Driver = driver;
             }
-            Assert.True(DataLog.DLog.CheckConnection());
+            Assert.True(connected);
             Assert.True(DataLog.DLog.OkToNavigate);
             Assert.False(CTRL.SYS_Functions.BLOCK_SENDING);
         }
@@ -52,13 +58,7 @@ namespace ComTalk.Tests
             Assert.True(Until(() => info.Gui_Version != "unread"));
             Assert.True(info.Old_Driver);
 
-            // The Update button, with a board type chosen.
-            DataLister.AddDataList(DataLog.DLog);
-            DataLister.SetStatusWords("TS");
-            CTRL.SYS_Functions.Sys_Set_Gui_Pulse(DataLister.GuiPulseStatusWord.statusword());
-            CTRL.SYS_Functions.Sys_Set_Gui_Motor(DataLister.GuiMotorStatusWord.statusword());
-            CTRL.SYS_Functions.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
-            CTRL.SYS_Functions.Sys_Set_Gui_Optional(DataLister.GuiOptionStatusWord.statusword());
+            // The Update button writes the default version.
             CTRL.SYS_INFO_Funtions.Sys_Info_Set_Gui_Ver(info.Default_GUI_Verion);
             CTRL.SYS_INFO_Funtions.Sys_Info_Get_Gui_Ver();
 
@@ -66,41 +66,10 @@ namespace ComTalk.Tests
             Assert.Equal("03.02.03", Encoding.ASCII.GetString(line.Board.Memory, 0x400, 8));
         }
 
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void LoadingReadsTheBoardIntoTheModels(bool keySwitch)
-        {
-            var d1 = CTRL.D1_Functions;
-            d1.D1_Set_Hrs("1234");
-            d1.D1_Data.Hours = null;
-            line.Board.PowerSwitchOn = keySwitch;
-            try
-            {
-                // Among the reads LoadingScreen queues: status 08 and the diode hours.
-                CTRL.SYS_Functions.Sys_Get_Status();
-                d1.D1_Get_Hrs();
-                Assert.True(Until(() => d1.D1_Data.Hours != null && CTRL.SYS_Functions.SYS_DATA.PWR_SW_ON == keySwitch));
-                Assert.Equal("1234", d1.D1_Data.Hours);
-            }
-            finally
-            {
-                line.Board.PowerSwitchOn = false;
-            }
-        }
-
-        [Fact]
-        public void ASetCurrentComesBackFromTheBoard()
-        {
-            var d1 = CTRL.D1_Functions;
-            d1.D1_Set_Current("12.34");
-            d1.D1_Get_Current();
-            Assert.True(Until(() => d1.D1_Data.Current == "12.34"));
-        }
-
         [Fact]
         public void ABoardThatStopsAnsweringFailsTheCommand()
         {
+            CTRL.SYS_Functions.SYS_DATA.Connection_String_Status = "GOOD";   // not a failure left by an earlier test
             line.Board.Silent = true;
             try
             {

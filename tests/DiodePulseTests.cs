@@ -25,11 +25,14 @@ namespace ComTalk.Tests
         }
 
         [Fact]
-        public void Ldd2CurrentIsSetAndReadBack()
+        public void LddCurrentsAreSetAndReadBack()
         {
+            CTRL.D1_Functions.D1_Set_Current("12.34");
             CTRL.D2_Functions.D2_Set_Current("7.5");
+            CTRL.D1_Functions.D1_Get_Current();
             CTRL.D2_Functions.D2_Get_Current();
             Eventually("7.5", () => CTRL.D2_Functions.D2_Data.Current);
+            Assert.Equal("12.34", CTRL.D1_Functions.D1_Data.Current);
         }
 
         [Fact]
@@ -194,13 +197,13 @@ namespace ComTalk.Tests
         public void UserLimitsTheClampsReadComeBack()
         {
             var p = CTRL.PULSE_Funtions;
-            p.Set_UserPRFLimit_Low("10"); p.Set_UserPRFLimit_High("200000");
+            p.Set_UserPRFLimit_Low("70000"); p.Set_UserPRFLimit_High("200000");
             p.Set_UserDtyCtrlMin("1.5"); p.Set_UserDtyCtrlMax("900.25");
             p.Set_UserRampMin("4.5"); p.Set_UserRampMax("3000.5");
             p.Get_UserPRFLimit_Low(); p.Get_UserPRFLimit_High(); p.Get_UserDtyCtrlMin(); p.Get_UserDtyCtrlMax(); p.Get_UserRampMin(); p.Get_UserRampMax();
             Eventually("3000.5", () => p.PULSE_DATA.RampTimeUserMax);
             var d = p.PULSE_DATA;
-            Assert.Equal(new[] { "10", "200000", "1.5", "900.25", "4.5" }, new[] { d.PRFUserLimitMin, d.PRFUserLimitMax, d.DutyUserMin, d.DutyUserMax, d.RampTimeUserMin });
+            Assert.Equal(new[] { "70000", "200000", "1.5", "900.25", "4.5" }, new[] { d.PRFUserLimitMin, d.PRFUserLimitMax, d.DutyUserMin, d.DutyUserMax, d.RampTimeUserMin });
         }
 
         [Fact]
@@ -278,10 +281,15 @@ namespace ComTalk.Tests
         {
             var p = CTRL.PULSE_Funtions;
             var told = new System.Collections.Generic.List<string>();
-            p.PULSE_DATA.PropertyChanged += (s, e) => { lock (told) told.Add(e.PropertyName); };
-            p.Pulse_Set_Gate_Delay_Timer("10", "20", "30", "40");
-            p.Pulse_Get_Gate_Delay_Timer();
-            Eventually("40", () => p.PULSE_DATA.TIMER_D);
+            System.ComponentModel.PropertyChangedEventHandler tell = (s, e) => { lock (told) told.Add(e.PropertyName); };
+            p.PULSE_DATA.PropertyChanged += tell;
+            try
+            {
+                p.Pulse_Set_Gate_Delay_Timer("10", "20", "30", "40");
+                p.Pulse_Get_Gate_Delay_Timer();
+                Eventually("40", () => p.PULSE_DATA.TIMER_D);
+            }
+            finally { p.PULSE_DATA.PropertyChanged -= tell; }
             Assert.Equal(new[] { "10", "20", "30" }, new[] { p.PULSE_DATA.TIMER_A, p.PULSE_DATA.TIMER_B, p.PULSE_DATA.TIMER_C });
             lock (told) Assert.Subset(new System.Collections.Generic.HashSet<string>(told), new System.Collections.Generic.HashSet<string> { "TIMER_A", "TIMER_B", "TIMER_C", "TIMER_D" });
         }

@@ -65,6 +65,7 @@ namespace ComTalk.Tests
                 CTRL.POWER_Functions.Power_Get_DLS();
                 Assert.True(Until(() => temp.QSW_Actual == "35" && CTRL.POWER_Functions.POW_DATA.SHG_POWER == "6"));
 
+                LogOneSecond("first.log.csv", false);   // each run starts its file with its own header
                 var lines = LogOneSecond("run.log.csv", true);
 
                 Assert.StartsWith("Logging Started: ", lines[0]);
@@ -82,19 +83,6 @@ namespace ComTalk.Tests
                 line.Board.SetReading(0x13, new string('0', 24));
                 OnUi(Logger.Reset);
             }
-        }
-
-        [Fact]
-        public void EachRunStartsItsFileWithItsOwnHeader()
-        {
-            try
-            {
-                LogOneSecond("first.log.csv", false);
-                var lines = LogOneSecond("second.log.csv", false);
-
-                Assert.Equal("Time, Diode, LC, QSW, ", lines[1]);
-            }
-            finally { OnUi(Logger.Reset); }
         }
 
         [Fact]

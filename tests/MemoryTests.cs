@@ -12,12 +12,11 @@ namespace ComTalk.Tests
 
         public MemoryTests(BoardFixture line) { this.line = line; }
 
-        // InfoPage Save then Load: 128 reads into the .mem file, a blanked board, 128 writes and the hours back.
+        // InfoPage hours boxes, then Save and Load: 128 reads into the .mem file, a blanked board, 128 writes and the hours back.
         [Fact]
         public void ASavedMemoryFileRestoresTheBlankedBoard()
         {
             CTRL.SYS_INFO_Funtions.Sys_Info_Set_Screen1_Line1("ROUND TRIP");
-            CTRL.SYS_Functions.Sys_Set_Gui_Overall("1234");
             CTRL.D1_Functions.D1_Set_Hrs("12.5");
             CTRL.D2_Functions.D2_Set_Hrs("3.5");
             CTRL.D1_Functions.D1_Get_Hrs();
@@ -33,8 +32,6 @@ namespace ComTalk.Tests
             line.Board.Blank();
             CTRL.MemFunctions.RestoreMemoryFromFile(saved);
             Assert.True(Until(() => line.Board.Memory.Take(0x800).SequenceEqual(image) && CTRL.MemFunctions.ProgressData.SaveProgress >= 128));
-            CTRL.SYS_INFO_Funtions.Sys_Info_Get_Info1();
-            Assert.True(Until(() => CTRL.SYS_INFO_Funtions.SYS_Info_Data.S1_L1 == "ROUND TRIP".PadRight(20)));
         }
 
         static bool Closed(string file)

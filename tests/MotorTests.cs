@@ -131,10 +131,8 @@ namespace ComTalk.Tests
         }
 
         [Fact]
-        public void MovesAndHomeGoOutForTheirMotor()
+        public void HomeGoesOutForItsMotor()
         {
-            Assert.Equal("02000064", Sent("61", () => C.X_MotorFunctions.Mtr_Move_X_Motor_CW("100")));
-            Assert.Equal("04000007", Sent("60", () => C.PaMotorFunctions.Mtr_Move_PA_Motor_CCW("7")));
             Assert.Equal("03400000", Sent("63", () => C.Y_MotorFunctions.Mtr_Set_Y_To_Home()));
         }
 

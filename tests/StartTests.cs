@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using ComTalk.Common.Communications;
-using ComTalk.Services;
 using ComTalk.ViewModels;
 using Xunit;
 
@@ -9,22 +8,16 @@ namespace ComTalk.Tests
     [Collection("board")]
     public class StartTests
     {
-        readonly BoardFixture line;
+        public StartTests(BoardFixture line) { }
 
-        public StartTests(BoardFixture line) { this.line = line; }
-
+        // The PEC view model and its service are built through IoC in PowerTests.
         [Fact]
         public void TheBootstrapperHandsIoCTheModulesClasses()
         {
             new ComTalkBootstrapper();
 
-            var pec = IoC.Get<PecCalibrationViewModel>();
-            var feedback = IoC.Get<HarmonicFeedbackControlViewModel>();
-
-            Assert.NotNull(pec);
-            Assert.NotNull(feedback);
+            Assert.NotNull(IoC.Get<HarmonicFeedbackControlViewModel>());
             Assert.Same(IoC.Get<ISerialConnection>(), IoC.Get<ISerialConnection>());
-            Assert.IsType<PecCalibrationService>(IoC.Get<IPecCalibrationService>());
         }
     }
 }

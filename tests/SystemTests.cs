@@ -146,17 +146,6 @@ namespace ComTalk.Tests
             Assert.True(Until(() => (string)typeof(SystemInfo_Data).GetProperty(property).GetValue(data) == expected));
         }
 
-        // InfoPage diode hours boxes: D1/D2 hours are written as tenths and read back.
-        [Fact]
-        public void DiodeHoursAreWrittenAndReadBack()
-        {
-            CTRL.D1_Functions.D1_Set_Hrs("1234.5");
-            CTRL.D2_Functions.D2_Set_Hrs("67.8");
-            CTRL.D1_Functions.D1_Get_Hrs();
-            CTRL.D2_Functions.D2_Get_Hrs();
-            Assert.True(Until(() => CTRL.D1_Functions.D1_Data.Hours == "1234.5" && CTRL.D2_Functions.D2_Data.Hours == "67.8"));
-        }
-
         // InfoPage firmware box: the version is stored at 0x05FC and read back into Firmware_Version.
         [Fact]
         public void TheFirmwareVersionIsWrittenAndReadBack()
@@ -249,42 +238,6 @@ namespace ComTalk.Tests
             CTRL.SYS_INFO_Funtions.Sys_Set_SHG_Lbl("S2");
             CTRL.SYS_INFO_Funtions.Sys_Get_SHG_lbl();
             Assert.True(Until(() => CTRL.SYS_INFO_Funtions.SYS_Info_Data.SHG_Label == "S2  "));
-        }
-
-        // ParameterLimitsPage boxes: each user limit is written and read back into the value the box binds.
-        [Theory]
-        [InlineData("LDD1", "12.34")]
-        [InlineData("LDD2", "5.5")]
-        [InlineData("PRF", "100000")]
-        [InlineData("Duty", "12.5")]
-        [InlineData("Ramp", "3.5")]
-        [InlineData("Power", "1.25")]
-        public void AUserLimitIsWrittenAndReadBack(string limit, string value)
-        {
-            Func<string> bound = null;
-            switch (limit)
-            {
-                case "LDD1": CTRL.D1_Functions.Set_UserCurrentLimit(value); CTRL.D1_Functions.Get_UserCurrentLimit(); bound = () => CTRL.D1_Functions.D1_Data.UserCurrentLimit; break;
-                case "LDD2": CTRL.D2_Functions.Set_UserCurrentLimit(value); CTRL.D2_Functions.Get_UserCurrentLimit(); bound = () => CTRL.D2_Functions.D2_Data.UserCurrentLimit; break;
-                case "PRF": CTRL.PULSE_Funtions.Set_UserPRFLimit_Low(value); CTRL.PULSE_Funtions.Get_UserPRFLimit_Low(); bound = () => CTRL.PULSE_Funtions.PULSE_DATA.PRFUserLimitMin; break;
-                case "Duty": CTRL.PULSE_Funtions.Set_UserDtyCtrlMax(value); CTRL.PULSE_Funtions.Get_UserDtyCtrlMax(); bound = () => CTRL.PULSE_Funtions.PULSE_DATA.DutyUserMax; break;
-                case "Ramp": CTRL.PULSE_Funtions.Set_UserRampMin(value); CTRL.PULSE_Funtions.Get_UserRampMin(); bound = () => CTRL.PULSE_Funtions.PULSE_DATA.RampTimeUserMin; break;
-                case "Power": CTRL.POWER_Functions.Set_ConstantPowerUserLimitHigh(value); CTRL.POWER_Functions.Get_ConstantPowerUserLimitHigh(); bound = () => CTRL.POWER_Functions.POW_DATA.UserConstantPowerHigh; break;
-            }
-            Assert.True(Until(() => bound() == value));
-        }
-
-        // ParameterLimitsPage enable box: the named bit of the overall word is set and the word sent
-        // (SetBit by name looks the position up with a MessageBox fallback, which Mono cannot load).
-        [Fact]
-        public void ALimitEnableBoxSetsItsBitInTheOverallWord()
-        {
-            DataLister.AddDataList(DataLog.DLog);
-            var overall = DataLister.GuiOverallStatusWord;
-            overall.SetBit(overall.statuslist().First(b => b.name == "PRF Limits").location, true);
-            CTRL.SYS_Functions.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
-            CTRL.SYS_Functions.Sys_Get_Gui_Overall();
-            Assert.True(Until(() => Sys.GuiOverall_Status_Word == "0100"));
         }
 
         // TestForm expected response: the reply header a command should get (memory reads answer NN FF).

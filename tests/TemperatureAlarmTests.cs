@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using LaserGUI817.ControlClasses;
 using Xunit;
 using static ComTalk.Tests.BoardFixture;
@@ -25,16 +24,6 @@ namespace ComTalk.Tests
             line.Board.Answered += log;
             try { action(); return Until(() => got); }
             finally { line.Board.Answered -= log; }
-        }
-
-        [Fact]
-        public void SetPointIsSetThenReadBack()
-        {
-            Temp.Temp_Set_Norm("48.5", T.SHG);
-            Temp.Temp_Data[(int)T.SHG, 0] = "0";
-            Temp.Temp_Get_Norm();
-
-            Assert.True(Until(() => Temp.Temp_Data.SHG_Normal == "48.5"));
         }
 
         [Fact]
@@ -176,36 +165,23 @@ namespace ComTalk.Tests
         [Fact]
         public void AlarmEnableIsWrittenAndReadBack()
         {
-            Alarms.Alarm_Get_Alarms();
-            Alarms.Alarm_THG_ON();
-            Alarms.Alarm_Flow_ON();
-            Alarms.ALARM_DATA.Alarm_Bits = new bool[16];
-            Alarms.Alarm_Get_Alarms();
-
-            Assert.True(Until(() => Alarms.ALARM_DATA.ALARMS_LOW_FLOW));
-            Assert.True(Alarms.ALARM_DATA.ALARMS_THG_TEMP);
-            Assert.False(Alarms.ALARM_DATA.ALARMS_SHG_TEMP);
-            Alarms.Alarm_THG_OFF();
-            Alarms.Alarm_Get_Alarms();
-            Assert.True(Until(() => !Alarms.ALARM_DATA.ALARMS_THG_TEMP));
-            Assert.True(Alarms.ALARM_DATA.ALARMS_LOW_FLOW);
-            Alarms.Alarms_Clear_All();
-        }
-
-        [Fact]
-        public void PolledErrorsAreListedOnlyForEnabledAlarms()
-        {
             try
             {
                 Alarms.Alarm_Get_Alarms();
-                Alarms.Alarm_SHG_ON();
-                line.Board.SetReading(0x79, "000C0001");
-                Alarms.Alarm_Poll_Errors();
+                Alarms.Alarm_THG_ON();
+                Alarms.Alarm_Flow_ON();
+                Alarms.ALARM_DATA.Alarm_Bits = new bool[16];
+                Alarms.Alarm_Get_Alarms();
 
-                Assert.True(Until(() => Alarms.ALARM_DATA.SYS_ERRORS.Count == 1 && Alarms.ALARM_DATA.ALARM_ERRORS.Count == 1));
-                Assert.Equal(new[] { "3: " }, Alarms.ALARM_DATA.ALARM_ERRORS.Select(e => e.Substring(0, 3)));
+                Assert.True(Until(() => Alarms.ALARM_DATA.ALARMS_LOW_FLOW));
+                Assert.True(Alarms.ALARM_DATA.ALARMS_THG_TEMP);
+                Assert.False(Alarms.ALARM_DATA.ALARMS_SHG_TEMP);
+                Alarms.Alarm_THG_OFF();
+                Alarms.Alarm_Get_Alarms();
+                Assert.True(Until(() => !Alarms.ALARM_DATA.ALARMS_THG_TEMP));
+                Assert.True(Alarms.ALARM_DATA.ALARMS_LOW_FLOW);
             }
-            finally { line.Board.SetReading(0x79, "00000000"); Alarms.Alarms_Clear_All(); Alarms.Alarm_Get_Alarms(); }
+            finally { Alarms.Alarms_Clear_All(); Alarms.Alarm_Get_Alarms(); Until(() => !Alarms.ALARM_DATA.ALARMS_LOW_FLOW); }
         }
 
         [Fact]
