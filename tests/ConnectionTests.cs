@@ -66,6 +66,31 @@ namespace ComTalk.Tests
             Assert.Equal("03.02.03", Encoding.ASCII.GetString(line.Board.Memory, 0x400, 8));
         }
 
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void LoadingReadsTheBoardIntoTheModels(bool keySwitch)
+        {
+            var d1 = CTRL.D1_Functions;
+            d1.D1_Set_Hrs("1234");
+            d1.D1_Data.Hours = null;
+            line.Board.PowerSwitchOn = keySwitch;
+            try
+            {
+                // Among the reads LoadingScreen queues: status 08 and the diode hours.
+                CTRL.SYS_Functions.Sys_Get_Status();
+                d1.D1_Get_Hrs();
+                Assert.True(Until(() => d1.D1_Data.Hours != null && CTRL.SYS_Functions.SYS_DATA.PWR_SW_ON == keySwitch));
+                Assert.Equal("1234", d1.D1_Data.Hours);
+            }
+            finally
+            {
+                line.Board.PowerSwitchOn = false;
+                CTRL.SYS_Functions.Sys_Get_Status();
+                Until(() => !CTRL.SYS_Functions.SYS_DATA.PWR_SW_ON);
+            }
+        }
+
         [Fact]
         public void ABoardThatStopsAnsweringFailsTheCommand()
         {
