@@ -94,18 +94,6 @@ namespace LaserDriver
             }
         }
 
-        /// <summary>A status word (08, 28 or 38) as a read answers it.</summary>
-        public int StatusWord(int code)
-        {
-            lock (gate) return status[code] | (code == 0x08 && PowerSwitchOn ? 0x8000 : 0);
-        }
-
-        /// <summary>The hex words a read of getCode (with selector byte key) answers, or null if never set.</summary>
-        public string Stored(int getCode, int key = -1)
-        {
-            lock (gate) { string v; return stored.TryGetValue(Key(getCode, key), out v) ? v : null; }
-        }
-
         /// <summary>Sets what a live reading (e.g. 79 alarms, 7D temperatures) answers, as hex words.</summary>
         public void SetReading(int getCode, string hexWords, int key = -1)
         {
