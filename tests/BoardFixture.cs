@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.IO;
 using System.Threading;
 using DataCollector;
@@ -38,6 +40,21 @@ namespace ComTalk.Tests
         }
 
         public static _Controller CTRL { get { return _Controller.CMD_CTRL; } }
+
+        /// <summary>Runs the job and returns the request frames the board received, until one starts with start.</summary>
+        public List<string> Frames(Action job, string start)
+        {
+            var frames = new List<string>();
+            Action<string, string> seen = (request, reply) => { lock (frames) frames.Add(request); };
+            Board.Answered += seen;
+            try
+            {
+                job();
+                Until(() => { lock (frames) return frames.Any(f => f.StartsWith(start)); }, 10000);
+            }
+            finally { Board.Answered -= seen; }
+            lock (frames) return frames.ToList();
+        }
 
         /// <summary>A pty pair whose ends are linked at a and b.</summary>
         public static Process Line(string a, string b)

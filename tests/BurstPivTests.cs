@@ -22,21 +22,6 @@ namespace ComTalk.Tests
 
         public BurstPivTests(BoardFixture line) { this.line = line; board = line.Board; }
 
-        /// <summary>Runs the job and returns the request frames the board received, until one starts with start.</summary>
-        List<string> Frames(Action job, string start)
-        {
-            var frames = new List<string>();
-            Action<string, string> seen = (request, reply) => { lock (frames) frames.Add(request); };
-            board.Answered += seen;
-            try
-            {
-                job();
-                Until(() => { lock (frames) return frames.Any(f => f.StartsWith(start)); }, 10000);
-            }
-            finally { board.Answered -= seen; }
-            lock (frames) return frames.ToList();
-        }
-
         string File(string name, IEnumerable<string> lines)
         {
             string path = Path.Combine(line.Dir, name);
@@ -60,7 +45,7 @@ namespace ComTalk.Tests
         [Fact]
         public void FireBurstSendsThePulseCount()
         {
-            var frames = Frames(() => CTRL.BURST_Funtions.Burst_Fire_Cycle("21"), "015D");
+            var frames = line.Frames(() => CTRL.BURST_Funtions.Burst_Fire_Cycle("21"), "015D");
             Assert.Contains("015D00150073", frames);
         }
 
@@ -68,7 +53,7 @@ namespace ComTalk.Tests
         public void RghBurstSettingsGoToTheTimingBoard()
         {
             var rgh = CTRL.RGH_Burst_Functions;
-            var frames = Frames(() =>
+            var frames = line.Frames(() =>
             {
                 rgh.RGH_Enable();
                 rgh.Set_No_Pulses_GrpA("5");

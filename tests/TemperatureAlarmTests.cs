@@ -16,16 +16,6 @@ namespace ComTalk.Tests
         static _Controller.Temperature_Functions Temp { get { return CTRL.TEMP_Functions; } }
         static _Controller.Alarm_Functions Alarms { get { return CTRL.ALARM_Functions; } }
 
-        /// <summary>True when the board gets a request starting with the frame while the action runs.</summary>
-        bool Gets(string frame, Action action)
-        {
-            bool got = false;
-            Action<string, string> log = (request, reply) => { if (request.StartsWith(frame)) got = true; };
-            line.Board.Answered += log;
-            try { action(); return Until(() => got); }
-            finally { line.Board.Answered -= log; }
-        }
-
         [Fact]
         public void ResetTemperaturesSetsAllEightChannelsInOrder()
         {
@@ -128,8 +118,8 @@ namespace ComTalk.Tests
         public void OvenParametersGoOutScaledAndOvenReadingsNeedNoTimingBoard()
         {
             var burst = CTRL.BURST_Funtions.Burst_Data;
-            Assert.True(Gets("044200000000001305DC", () => Temp.SHGOven_Set_Kp("1.5")));
-            Assert.True(Gets("04420000000000110FA0", () => Temp.SHGOven_Set_Temp("40")));
+            Assert.True(line.Frames(() => Temp.SHGOven_Set_Kp("1.5"), "044200000000001305DC").Exists(f => f.StartsWith("044200000000001305DC")));
+            Assert.True(line.Frames(() => Temp.SHGOven_Set_Temp("40"), "04420000000000110FA0").Exists(f => f.StartsWith("04420000000000110FA0")));
             try
             {
                 line.Board.SetReading(0x43, "11AE119400640000");
