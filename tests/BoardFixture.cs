@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.IO;
 using System.Threading;
+using System.Windows.Threading;
 using DataCollector;
 using LaserDriver;
 using LaserGUI817.ControlClasses;
@@ -54,6 +55,19 @@ namespace ComTalk.Tests
             }
             finally { Board.Answered -= seen; }
             lock (frames) return frames.ToList();
+        }
+
+        /// <summary>Runs this thread's dispatcher (the program's move and tuning timers tick on it) until done or the time runs out.</summary>
+        public static bool Pump(Func<bool> done, int milliseconds)
+        {
+            var frame = new DispatcherFrame();
+            var clock = Stopwatch.StartNew();
+            var poll = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(50) };
+            poll.Tick += (s, e) => { if (done() || clock.ElapsedMilliseconds > milliseconds) frame.Continue = false; };
+            poll.Start();
+            Dispatcher.PushFrame(frame);
+            poll.Stop();
+            return done();
         }
 
         /// <summary>A pty pair whose ends are linked at a and b.</summary>

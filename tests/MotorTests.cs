@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Windows.Threading;
 using LaserGUI817.ControlClasses;
 using LaserGUI817.DataModels;
 using Xunit;
@@ -287,19 +285,6 @@ namespace ComTalk.Tests
             finally { line.Board.Answered -= seen; }
         }
 
-        /// <summary>Runs this thread's dispatcher (MotorControl's move timers tick on it) until done or the time runs out.</summary>
-        static bool Pump(Func<bool> done, int milliseconds)
-        {
-            var frame = new DispatcherFrame();
-            var clock = Stopwatch.StartNew();
-            var poll = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(50) };
-            poll.Tick += (s, e) => { if (done() || clock.ElapsedMilliseconds > milliseconds) frame.Continue = false; };
-            poll.Start();
-            Dispatcher.PushFrame(frame);
-            poll.Stop();
-            return done();
-        }
-
         [Fact]
         public void ALongMoveGoesInChunksAndRelabelsTheIndexAtTheLimit()
         {
@@ -316,7 +301,7 @@ namespace ComTalk.Tests
             try
             {
                 beam.Mtr_Move_Motor(65000, 1000, 1500);
-                Assert.True(Pump(() => !motor.MovementTimerOn, 40000));
+                Assert.True(BoardFixture.Pump(() => !motor.MovementTimerOn, 40000));
             }
             finally { line.Board.Answered -= seen; }
             // 1000 steps to the limit, the index relabelled 1000, then the 500 left

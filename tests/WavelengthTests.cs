@@ -1,16 +1,20 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Threading;
 using DataCollector;
 using LaserGUI817.ControlClasses;
 using LaserGUI817.DataModels;
 using Xunit;
+using static ComTalk.Tests.BoardFixture;
 
 namespace ComTalk.Tests
 {
     /// <summary>
-    /// WavelengthTuning and AutoTrackSettingsPage. WaveLenthTuningControl and SHGAutoTrackingControl
-    /// hold WPF TextBoxes as binding targets, so they do not load under Mono; what runs here is the
-    /// part of their jobs that goes through _Controller and the status words, and the data models with
-    /// the controls' static index and wavelength sums (those load).
+    /// WavelengthTuning and AutoTrackSettingsPage: WaveLenthTuningControl and SHGAutoTrackingControl,
+    /// whose hidden TextBoxes (tests/WpfTypes.cs under Mono) carry the board's read-backs into their
+    /// data models; their tuning timers tick on this thread's dispatcher, which the tests pump.
     /// </summary>
     [Collection("board")]
     public class WavelengthTests
@@ -18,6 +22,133 @@ namespace ComTalk.Tests
         readonly BoardFixture line;
 
         public WavelengthTests(BoardFixture line) { this.line = line; }
+
+        int Word(int address) { return line.Board.Memory[address] << 8 | line.Board.Memory[address + 1]; }
+
+        /// <summary>The two controls, joined as the WavelengthTuning page's constructor joins them.</summary>
+        static WaveLenthTuningControl Wave
+        {
+            get
+            {
+                var wave = CTRL.Wavelength_Control;
+                wave.WaveLength_Data.AutoTrackData = CTRL.AutoTracking_Control.SHGAutoData;
+                CTRL.AutoTracking_Control.WaveControl = wave;
+                return wave;
+            }
+        }
+
+        /// <summary>The page's calibration fields: one range, 700-800 nm, home A 710 nm at index 2000, the motor at home.</summary>
+        static WaveLengthTuning_Data Calibrate()
+        {
+            var wave = Wave;
+            var data = wave.WaveLength_Data;
+            data.MultipleTuningRanges = false;
+            Assert.True(wave.Set_Min_Wavelength_A("700") && wave.Set_Max_Wavelength_A("800") && wave.Set_HomeWavelength_A("710")
+                && wave.Set_Grating_Factor("1740") && wave.Set_Scan_Factor("1") && wave.Set_Home_Position("2000")
+                && wave.Set_Home_Offset("0") && wave.Set_Current_Index("2000") && wave.Set_Current_Offset("0"));
+            wave.Set_Range(false);
+            Assert.True(Pump(() => data.Current_Index == "2000" && data.Current_Offset == "0" && data.Current_Wavelength == "710.000", 10000));
+            return data;
+        }
+
+        /// <summary>
+        /// Runs the job, then this thread's dispatcher until done, reading the motors' indexes each second as the
+        /// page's caliCheckTimer does. Returns the beam (01) and phase match (00) motors' moves and homes the board
+        /// received: motor byte, then 60 (CCW), 61 (CW) or 63 (home).
+        /// </summary>
+        List<string> Moves(Action job, Func<bool> done, int milliseconds)
+        {
+            var moves = new List<string>();
+            Action<string, string> seen = (request, reply) =>
+            {
+                if (request.StartsWith("026") && "01".Contains(request.Substring(3, 1)) || request.StartsWith("0263") && request.Substring(6, 2) == "40")
+                    lock (moves) moves.Add(request.Substring(4, 2) + request.Substring(2, 2));
+            };
+            var read = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1) };
+            read.Tick += (s, e) => { CTRL.BeamMotorFunctions.Mtr_Get_Stepper_Index_Beam(); CTRL.PhaseMotorFunctions.Mtr_Get_Stepper_Index_PM(); };
+            line.Board.Answered += seen;
+            try
+            {
+                job();
+                read.Start();
+                Assert.True(Pump(done, milliseconds));
+            }
+            finally
+            {
+                read.Stop();
+                line.Board.Answered -= seen;
+            }
+            lock (moves) return moves.ToList();
+        }
+
+        [Fact]
+        public void TheTuningCalibrationIsKeptOnTheBoardAndReadBackIntoTheTuningModel()
+        {
+            // The calibration fields (Set_*): wavelengths and grating factor in PA table rows 0-1, the home
+            // position in memory, the scan factor x100 and the range as beam positions 3 and 4.
+            var data = Calibrate();
+            var beam = CTRL.BeamMotorFunctions;
+            Assert.Equal(new[] { 700, 800, 710, 1740, 2000 }, new[] { Word(0x0802), Word(0x0806), Word(0x080E), Word(0x0816), Word(0x0752) });
+            Assert.True(Until(() => beam.Beam_Sep_Data.X3 == "100" && beam.Beam_Sep_Data.X4 == "1"));
+
+            // What the board holds comes into the model through the control's bindings (LoadingScreen's reads).
+            var pwr = CTRL.POWER_Functions;
+            try
+            {
+                pwr.Power_Set_PA_Table("712", 0, 6); pwr.Power_Set_PA_Table("250", 0, 7);
+                pwr.Power_Get_PA_Table(0, 6); pwr.Power_Get_PA_Table(0, 7);
+                beam.Mtr_Set_BeamP3_Index("150"); beam.Mtr_Get_BeamP3_Index();
+                beam.Mtr_Set_BeamP2_Index("40"); beam.Mtr_Get_BeamP2_Index();
+                beam.Mtr_Set_Stepper_Beam_Pos_to_Index("2100"); beam.Mtr_Get_Stepper_Index_Beam();
+                Assert.True(Pump(() => data.HomeA_Wavelength == "712.250" && data.ScanCalibrationFactor == "1.50"
+                    && data.Current_Offset == "40" && data.Current_Index == "2100", 10000));
+                Assert.Equal(40, beam.Beam_Sep_Data.Beam_Sep_Motor.MotorOffset);
+            }
+            finally { Calibrate(); }
+        }
+
+        [Fact]
+        public void TuningToATargetMovesTheBeamMotorThereAndKeepsTheWavelengthOnTheBoard()
+        {
+            // TargetWaveLength_KeyDown: the Tune stage moves the beam motor by the grating equation's steps;
+            // once the queue is empty the wavelength is written as beam positions 0 and 1.
+            var data = Calibrate();
+            var beam = CTRL.BeamMotorFunctions.Beam_Sep_Data;
+            var moves = Moves(() => Assert.True(Wave.TuneWavelengthTo("750")), () => data.TuningComplete && beam.X0 == "750", 60000);
+            Assert.Equal(new[] { "0161" }, moves);
+            Assert.Equal(750, Convert.ToDouble(data.Current_Wavelength), 2);
+            Assert.False(data.Lock_Controls);
+        }
+
+        [Fact]
+        public void AScanTunesStepByStepToItsStop()
+        {
+            // scanning_Btn_Click: the first tune goes to the start; each finished tune starts the delay
+            // timer, whose tick tunes one step on until the stop is reached.
+            var data = Calibrate();
+            data.ScanStartWL = 720;
+            data.ScanStopWL = 721;
+            data.ScanStepSize = 1;
+            Wave.SetScanningDelay(100);
+            var moves = Moves(() =>
+            {
+                data.ScanScanningHasStarted = true;
+                Assert.True(Wave.TuneWavelengthTo("720"));
+                data.RepeatScanCount = 0;
+            }, () => !data.ScanScanningHasStarted, 120000);
+            Assert.Equal(new[] { "0161", "0161" }, moves);
+            Assert.Equal(721, Convert.ToDouble(data.Current_Wavelength), 2);
+        }
+
+        [Fact]
+        public void ResetTunesAboveHomeHomesAndTunesBack()
+        {
+            // ResetButton_Click: 10 nm above the range's home, home the motor, then back to the present wavelength.
+            var data = Calibrate();
+            var moves = Moves(() => Wave.ResetWavelengthTuning(), () => data.TuningComplete && data.Current_Wavelength == "710.000", 90000);
+            Assert.Equal(new[] { "0161", "0163", "0161" }, moves);
+            Assert.Equal("710.000", data.Current_Wavelength);
+        }
 
         [Fact]
         public void ShgAutoTrackingOnAndOffTravelInTheOverallStatusWord()

@@ -132,6 +132,14 @@ namespace LaserDriver
                 if (w.Length >= 2) status[word] = Hex(w, 0, 2) != 0 ? status[word] | (0x100 << bit) : status[word] & ~(0x100 << bit);
                 return Confirm(kk, 0);
             }
+            if ((kk == 0x60 || kk == 0x61) && w.Length == 8)
+            {
+                // A move (60 CCW, 61 CW: motor byte, steps) leaves that motor's index (62) as many steps on.
+                string at, key62 = Key(0x62, Hex(w, 0, 2));
+                int index = stored.TryGetValue(key62, out at) ? Hex(at, 4, 4) : 0;
+                stored[key62] = w.Substring(0, 4) + ((index + (kk == 0x61 ? 1 : -1) * Hex(w, 4, 4)) & 0xFFFF).ToString("X4");
+                return Confirm(kk, 0);
+            }
             int get;
             if (GetOf.TryGetValue(kk, out get))
             {
