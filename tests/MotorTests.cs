@@ -135,6 +135,18 @@ namespace ComTalk.Tests
         }
 
         [Fact]
+        public void StepsCwAndCcwGoOutForTheMotorAndItsIndexFollows()
+        {
+            // The CW/CCW buttons (AutoTrackSettingsPage's phase match motor; the beam's and the other motors' alike): Move_Stepper.
+            var pm = C.PhaseMotorFunctions;
+            pm.Mtr_Set_Stepper_PM_Pos_to_Index("2000");
+            Assert.Equal("0000012C", Sent("61", () => pm.Mtr_Move_PM_Motor_CW("300")));
+            Assert.Equal("00000064", Sent("60", () => pm.Mtr_Move_PM_Motor_CCW("100")));
+            pm.Mtr_Get_Stepper_Index_PM();
+            Assert.True(BoardFixture.Until(() => pm.PHASE_DATA.Phase_Match_Motor.MotorIndex == "2200"));
+        }
+
+        [Fact]
         public void TuningToGreenMovesTheBeamToPosition0AndThePaTo1Percent()
         {
             // MotorSettingsPage.TuneToPosition(Green), then the PA position read-back of MotorCalibrationPage.

@@ -47,7 +47,8 @@ namespace ComTalk.Tests
                 && wave.Set_Grating_Factor("1740") && wave.Set_Scan_Factor("1") && wave.Set_Home_Position("2000")
                 && wave.Set_Home_Offset("0") && wave.Set_Current_Index("2000") && wave.Set_Current_Offset("0"));
             wave.Set_Range(false);
-            Assert.True(Pump(() => data.Current_Index == "2000" && data.Current_Offset == "0" && data.Current_Wavelength == "710.000", 10000));
+            Assert.True(Pump(() => data.Current_Index == "2000" && data.Current_Offset == "0" && data.Current_Wavelength == "710.000", 20000),
+                "calibrated: index " + data.Current_Index + ", offset " + data.Current_Offset + ", " + data.Current_Wavelength + " nm");
             return data;
         }
 
@@ -81,6 +82,22 @@ namespace ComTalk.Tests
             lock (moves) return moves.ToList();
         }
 
+        /// <summary>
+        /// AutoTrackSettingsPage: crystal 1 (SaveSettings_Click) 350-400-450 nm, homes A/B 360/410 nm, 100 steps
+        /// a nm; the phase match motor at its home 2000 in range 1A.
+        /// </summary>
+        static SHGAutoTrack_Data CalibrateTracking()
+        {
+            var shg = CTRL.AutoTracking_Control;
+            var data = shg.SHGAutoData;
+            Assert.True(shg.SetMinWavelength("350", 0) && shg.SetMidWavelength("400", 0) && shg.SetMaxWavelength("450", 0)
+                && shg.SetHomeAWavelength("360", 0) && shg.SetHomeBWavelength("410", 0) && shg.SetScale("100", 0)
+                && shg.Set_Home_Position("2000") && shg.Set_Home_Offset("0") && shg.Set_Current_Index("2000")
+                && shg.Set_Current_Offset("0") && shg.Set_Current_Range(0));
+            Assert.True(Pump(() => data.Current_Index == "2000" && data.Current_Offset == "0" && data.Current_Wavelength == "360.000", 10000));
+            return data;
+        }
+
         [Fact]
         public void TheTuningCalibrationIsKeptOnTheBoardAndReadBackIntoTheTuningModel()
         {
@@ -108,6 +125,24 @@ namespace ComTalk.Tests
         }
 
         [Fact]
+        public void CalibratingTheCurrentWavelengthWorksOutTheScanFactor()
+        {
+            // CurrentWaveLengthEntry_KeyDown (Set_Current_Wavelength with the factor): the motor 1000 steps above
+            // home is said to be at 713 nm; the scan factor that makes it so is kept x100 as beam position 3.
+            var data = Calibrate();
+            var beam = CTRL.BeamMotorFunctions.Beam_Sep_Data;
+            try
+            {
+                Assert.True(Wave.Set_Current_Index("3000"));
+                Assert.True(Pump(() => data.Current_Index == "3000", 10000));
+                Assert.True(Wave.Set_Current_Wavelength("713", true));
+                Assert.True(Pump(() => beam.X0 == "713" && beam.X3 != "100", 10000));
+                Assert.Equal(713, Convert.ToDouble(data.Current_Wavelength), 1);
+            }
+            finally { Calibrate(); }
+        }
+
+        [Fact]
         public void TuningToATargetMovesTheBeamMotorThereAndKeepsTheWavelengthOnTheBoard()
         {
             // TargetWaveLength_KeyDown: the Tune stage moves the beam motor by the grating equation's steps;
@@ -118,6 +153,31 @@ namespace ComTalk.Tests
             Assert.Equal(new[] { "0161" }, moves);
             Assert.Equal(750, Convert.ToDouble(data.Current_Wavelength), 2);
             Assert.False(data.Lock_Controls);
+        }
+
+        [Fact]
+        public void ATargetInTheOtherRangeGoesThroughHomeBAndTheUnlockAndLockSteps()
+        {
+            // Multiple ranges (range 2: 780-900 nm, home B 790 nm): to home B against home A, unlock (the page's
+            // unlock button), the same spot against home B, lock (range 2 written; the lock button), then the target.
+            var data = Calibrate();
+            var wave = Wave;
+            try
+            {
+                Assert.True(wave.Set_Min_Wavelength_B("780") && wave.Set_Max_Wavelength_B("900") && wave.Set_HomeWavelength_B("790"));
+                data.MultipleTuningRanges = true;
+                var beam = CTRL.BeamMotorFunctions.Beam_Sep_Data;
+                var moves = Moves(() => Assert.True(wave.TuneWavelengthTo("850")), () =>
+                {
+                    if (data.UnlockStage) data.UnlockStage = false;
+                    if (data.LockStage) data.LockStage = false;
+                    return data.TuningComplete && beam.X4 == "2";
+                }, 90000);
+                Assert.Equal(new[] { "0161", "0160", "0161" }, moves);
+                Assert.True(data.In2ndRange);
+                Assert.Equal(850, Convert.ToDouble(data.Current_Wavelength), 2);
+            }
+            finally { Calibrate(); }
         }
 
         [Fact]
@@ -141,13 +201,91 @@ namespace ComTalk.Tests
         }
 
         [Fact]
-        public void ResetTunesAboveHomeHomesAndTunesBack()
+        public void ResetTunesAboveHomeHomesAndTunesBackWithTheTrackerToo()
         {
-            // ResetButton_Click: 10 nm above the range's home, home the motor, then back to the present wavelength.
+            // ResetButton_Click with tracking on: the beam motor tunes 10 nm above its range's home, homes and
+            // tunes back; the tracker first tunes to half the target (355 nm), then 5 nm above its home A, homes
+            // and tunes back.
             var data = Calibrate();
-            var moves = Moves(() => Wave.ResetWavelengthTuning(), () => data.TuningComplete && data.Current_Wavelength == "710.000", 90000);
-            Assert.Equal(new[] { "0161", "0163", "0161" }, moves);
-            Assert.Equal("710.000", data.Current_Wavelength);
+            var shg = CalibrateTracking();
+            data.AutoTrackingEnabled = true;
+            try
+            {
+                var moves = Moves(() => Wave.ResetWavelengthTuning(), () => data.TuningComplete && shg.TuningComplete && data.Current_Wavelength == "710.000", 120000);
+                Assert.Equal(new[] { "0161", "0163", "0161" }, moves.Where(m => m.StartsWith("01")));
+                Assert.Equal(new[] { "0060", "0061", "0063", "0061" }, moves.Where(m => m.StartsWith("00")));
+                Assert.Equal("355.000", shg.Current_Wavelength);
+            }
+            finally { data.AutoTrackingEnabled = false; }
+        }
+
+        [Fact]
+        public void CrystalSettingsAreKeptInThePaTableAndReadBackIntoTheCrystals()
+        {
+            // SaveSettings_Click: crystal n's wavelengths go to PA table row n+2 (whole nm, then thousandths), its
+            // scale to rows 8 and 9 at column n; 32-bit offsets are split in two words (home: row 8 columns 6-7,
+            // current: beam positions 8-9).
+            var data = CalibrateTracking();
+            var shg = CTRL.AutoTracking_Control;
+            var pwr = CTRL.POWER_Functions;
+            try
+            {
+                Assert.True(shg.SetMinWavelength("351.5", 1) && shg.SetScale("50.25", 1) && shg.Set_Current_Offset("70000"));
+                Assert.True(Until(() => Word(0x083E) == 351 && Word(0x0840) == 500 && Word(0x08A4) == 50 && Word(0x08B8) == 250));
+
+                // What the board holds comes into the crystal list through the control's bindings.
+                pwr.Power_Set_PA_Table("352", 3, 0); pwr.Power_Set_PA_Table("750", 3, 1);
+                pwr.Power_Set_PA_Table("1", 8, 6); pwr.Power_Set_PA_Table("4464", 8, 7);
+                foreach (var cell in new[] { 0, 1, 6, 7 })
+                    pwr.Power_Get_PA_Table(cell < 2 ? 3 : 8, cell);
+                Assert.True(Pump(() => data.Crystals[1].MinWavelength == "352.750" && data.HomeOffset == "70000"
+                    && data.Current_Offset == "70000", 10000));
+                Assert.Equal(70000, CTRL.PhaseMotorFunctions.PHASE_DATA.Phase_Match_Motor.MotorOffset);
+            }
+            finally { CalibrateTracking(); }
+        }
+
+        [Fact]
+        public void WithTrackingOnATuneAlsoTunesThePhaseMatchMotorToTheHarmonic()
+        {
+            // SHGtrackCheckBox_Checked, then a target: the tracker tunes the phase match motor to half the
+            // fundamental, (375 - 360) nm x 100 steps from crystal 1's home A.
+            var data = Calibrate();
+            var shg = CalibrateTracking();
+            data.AutoTrackingEnabled = true;
+            try
+            {
+                var moves = Moves(() => Assert.True(Wave.TuneWavelengthTo("750")), () => data.TuningComplete && shg.TuningComplete, 60000);
+                Assert.Equal(new[] { "0061", "0161" }, moves.OrderBy(m => m));
+                Assert.Equal("375.000", shg.Current_Wavelength);
+                Assert.Equal(750, Convert.ToDouble(data.Current_Wavelength), 2);
+            }
+            finally { data.AutoTrackingEnabled = false; }
+        }
+
+        [Fact]
+        public void ACrystalFileSetsTheCrystalsAndTheirCount()
+        {
+            // LoadFile_Btn_Click reads the columns SaveToFile_Btn_Click copies from the crystal grid;
+            // CrystalCount_CmbBx_SelectionChanged sets the count back.
+            var shg = CTRL.AutoTracking_Control;
+            string file = Path.Combine(line.Dir, "two.crys.csv");
+            File.WriteAllLines(file, new[] { "Home B in 1st range,Crystal,Multiple ranges,Min,Mid,Max,Home A,Home B,Scale",
+                "True,1,True,350,400,450,360,410,100", "True,2,False,450,500,550,460,510,50" });
+            try
+            {
+                shg.LoadCrystalFile(file);
+                Assert.Equal(2, shg.SHGAutoData.NoCrystals);
+                var second = shg.SHGAutoData.Crystals[1];
+                Assert.Equal(new[] { "450", "500", "550", "460", "510", "50" },
+                    new[] { second.MinWavelength, second.MidWavelength, second.MaxWavelength, second.HomeAWavelength, second.HomeBWavelength, second.Scale });
+                Assert.False(second.MultipleTuningRanges);
+            }
+            finally
+            {
+                shg.SetNoCrystals(3);
+                Assert.Equal(3, shg.SHGAutoData.Crystals.Count);
+            }
         }
 
         [Fact]
