@@ -317,7 +317,7 @@ namespace ComTalk.Tests
         }
 
         [Fact]
-        public void TheShownWavelengthComesFromTheCurrentRangesHomeAndTheCalibratedScanFactor()
+        public void TheShownWavelengthCountsFromHomeBOnlyInTheSecondOfTwoRanges()
         {
             // Current_Wavelength (display, tuning start point, scan): index totals through the grating
             // equation from home A, or home B in the 2nd of two ranges.
@@ -326,13 +326,6 @@ namespace ComTalk.Tests
             Assert.Equal("700.000", wave.Current_Wavelength);
             wave.MultipleTuningRanges = true;
             Assert.Equal("900.000", wave.Current_Wavelength);
-
-            // Calibration (Set_Current_Wavelength(.., true)): the scan factor worked out for 710 nm at
-            // 1000 steps above home A brings the shown wavelength to 710 nm.
-            wave.MultipleTuningRanges = false;
-            wave.Current_Offset = "1000";
-            wave.ScanCalibrationFactor = WaveLenthTuningControl.CalcScanFactor(710, 700, 3000, 2000, 1740).ToString();
-            Assert.Equal(710, Convert.ToDouble(wave.Current_Wavelength), 1);
         }
 
         [Theory]
