@@ -12,7 +12,7 @@ namespace ComTalk.Tests
     /// and SHGAutoTrackingControl build hidden TextBoxes as one-way binding targets. Under Mono this
     /// test assembly stands in for PresentationFramework with those few types below (test helpers,
     /// not WPF): empty ones to register the pages (never to build one), and a TextBox whose one-way
-    /// binding copies its source property on this thread's dispatcher and raises TextChanged.
+    /// binding copies its source property on the dispatcher of the thread that built it and raises TextChanged.
     /// </summary>
     static class WpfTypes
     {
