@@ -42,6 +42,9 @@ namespace ComTalk.Tests
 
         public static _Controller CTRL { get { return _Controller.CMD_CTRL; } }
 
+        /// <summary>The 16-bit word at a byte address of the board's memory.</summary>
+        public int Word(int address) { return Board.Memory[address] << 8 | Board.Memory[address + 1]; }
+
         /// <summary>Runs the job and returns the request frames the board received, until one starts with start.</summary>
         public List<string> Frames(Action job, string start)
         {

@@ -16,16 +16,14 @@ namespace ComTalk.Tests
 
         public PowerAttenuatorTests(BoardFixture line) { this.line = line; }
 
-        int Word(int address) { return line.Board.Memory[address] << 8 | line.Board.Memory[address + 1]; }
-
         [Fact]
         public void SetAndGetTheWholeTableRoundTripThroughBoardMemory()
         {
             Pwr.Power_Generate_PA_Table(100, 1100);   // 0% = 100, device cell (i,j) = 100 + 10 * (10i + j + 1)
             Pwr.Power_Set_PA_Table_Full();
-            Assert.True(BoardFixture.Until(() => Word(0x08C8) == 1100));
-            Assert.Equal(100, Word(0x0800));
-            Assert.Equal(110, Word(0x0802));
+            Assert.True(BoardFixture.Until(() => line.Word(0x08C8) == 1100));
+            Assert.Equal(100, line.Word(0x0800));
+            Assert.Equal(110, line.Word(0x0802));
 
             Pwr.Power_Generate_PA_Table(0, 0);
             Pwr.Power_Get_PA_Table_Full();
@@ -91,8 +89,6 @@ namespace ComTalk.Tests
         static _Controller C { get { return BoardFixture.CTRL; } }
 
         public MotorTests(BoardFixture line) { this.line = line; }
-
-        int Word(int address) { return line.Board.Memory[address] << 8 | line.Board.Memory[address + 1]; }
 
         /// <summary>The data words of the first request with this code that the board gets while send runs.</summary>
         string Sent(string code, Action send)
@@ -205,7 +201,7 @@ namespace ComTalk.Tests
             pa.Mtr_Set_PA_Microstep(2);   // quarter step, with the current just read
             pa.Mtr_Get_PA_Microstep_Current();
             Assert.True(BoardFixture.Until(() => pa.PA_DATA.MICRO_Step == MotorControl.MicroStep.Quarter));
-            Assert.Equal(0x27FF, Word(0x0768));
+            Assert.Equal(0x27FF, line.Word(0x0768));
         }
 
         [Fact]
@@ -253,7 +249,7 @@ namespace ComTalk.Tests
             var general = C.MtrFunctions.General_Data;
             C.Y_MotorFunctions.Mtr_Y_ShutterLock_Enable();
             C.MtrFunctions.Mtr_Disable_ShutterInterlock();
-            Assert.True(BoardFixture.Until(() => (Word(0x078E) & 0xE8) == 0xE8));   // Y lock bit 3, interlock off: bits 5-7
+            Assert.True(BoardFixture.Until(() => (line.Word(0x078E) & 0xE8) == 0xE8));   // Y lock bit 3, interlock off: bits 5-7
 
             general.ShutterData = new bool[16];
             C.MtrFunctions.Mtr_Get_ShutterInterlockStatus();

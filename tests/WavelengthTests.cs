@@ -23,8 +23,6 @@ namespace ComTalk.Tests
 
         public WavelengthTests(BoardFixture line) { this.line = line; }
 
-        int Word(int address) { return line.Board.Memory[address] << 8 | line.Board.Memory[address + 1]; }
-
         /// <summary>The two controls, joined as the WavelengthTuning page's constructor joins them.</summary>
         static WaveLenthTuningControl Wave
         {
@@ -105,7 +103,7 @@ namespace ComTalk.Tests
             // position in memory, the scan factor x100 and the range as beam positions 3 and 4.
             var data = Calibrate();
             var beam = CTRL.BeamMotorFunctions;
-            Assert.Equal(new[] { 700, 800, 710, 1740, 2000 }, new[] { Word(0x0802), Word(0x0806), Word(0x080E), Word(0x0816), Word(0x0752) });
+            Assert.Equal(new[] { 700, 800, 710, 1740, 2000 }, new[] { line.Word(0x0802), line.Word(0x0806), line.Word(0x080E), line.Word(0x0816), line.Word(0x0752) });
             Assert.True(Until(() => beam.Beam_Sep_Data.X3 == "100" && beam.Beam_Sep_Data.X4 == "1"));
 
             // What the board holds comes into the model through the control's bindings (LoadingScreen's reads).
@@ -231,7 +229,7 @@ namespace ComTalk.Tests
             try
             {
                 Assert.True(shg.SetMinWavelength("351.5", 1) && shg.SetScale("50.25", 1) && shg.Set_Current_Offset("70000"));
-                Assert.True(Until(() => Word(0x083E) == 351 && Word(0x0840) == 500 && Word(0x08A4) == 50 && Word(0x08B8) == 250));
+                Assert.True(Until(() => line.Word(0x083E) == 351 && line.Word(0x0840) == 500 && line.Word(0x08A4) == 50 && line.Word(0x08B8) == 250));
 
                 // What the board holds comes into the crystal list through the control's bindings.
                 pwr.Power_Set_PA_Table("352", 3, 0); pwr.Power_Set_PA_Table("750", 3, 1);
