@@ -703,14 +703,14 @@ namespace ComTalk
                         result = 0.0;
                     }
                     // The controller receives the same formatted string that is shown.
-                    FlowLimit.Text = string.Format("{0:0.00}", result);
+                    FlowLimit.SetCurrentValue(TextBox.TextProperty, string.Format("{0:0.00}", result));
                     alarm_control.Alarm_Set_Low_Flow_Threshold(FlowLimit.Text);
                 }
                 else
                 {
                     // Text that does not parse is replaced with "ERROR" and nothing is sent. The
                     // read-back below still runs.
-                    FlowLimit.Text = "ERROR";
+                    FlowLimit.SetCurrentValue(TextBox.TextProperty, "ERROR");
                 }
 
                 // The threshold is read back on both paths, so the bound value can replace what
@@ -741,12 +741,12 @@ namespace ComTalk
                     {
                         result = 0.0;
                     }
-                    HumidLimit.Text = string.Format("{0:0.00}", result);
+                    HumidLimit.SetCurrentValue(TextBox.TextProperty, string.Format("{0:0.00}", result));
                     alarm_control.Alarm_Set_High_Humidity_Threshold(HumidLimit.Text);
                 }
                 else
                 {
-                    HumidLimit.Text = "ERROR";
+                    HumidLimit.SetCurrentValue(TextBox.TextProperty, "ERROR");
                 }
 
                 // Reads the threshold back whether or not a value was sent.
@@ -1560,6 +1560,7 @@ namespace ComTalk
             binding.Source = alarm_control.ALARM_DATA;
             binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             binding.Path = new PropertyPath("HIGH_HUMID_THRESH");
+            binding.Mode = BindingMode.OneWay;
             HumidLimit.SetBinding(TextBox.TextProperty, binding);
 
             binding = new Binding();
