@@ -248,7 +248,7 @@ namespace ComTalk
             {
                 if (!this.shgTrackControl.Set_Current_Index(this.CurrentIndex.Text))
                 {
-                    this.CurrentIndex.Text = "ERROR";
+                    this.CurrentIndex.SetCurrentValue(TextBox.TextProperty, "ERROR");
                 }
                 this.page.Focus();
             }
@@ -260,7 +260,7 @@ namespace ComTalk
             {
                 if (!this.shgTrackControl.Set_Current_Offset(this.IndexOffset.Text))
                 {
-                    this.IndexOffset.Text = "ERROR";
+                    this.IndexOffset.SetCurrentValue(TextBox.TextProperty, "ERROR");
                 }
                 this.page.Focus();
             }
@@ -272,7 +272,7 @@ namespace ComTalk
             {
                 if (!this.shgTrackControl.Set_Home_Position(this.HomeIndexPosition.Text))
                 {
-                    this.HomeIndexPosition.Text = "ERROR";
+                    this.HomeIndexPosition.SetCurrentValue(TextBox.TextProperty, "ERROR");
                 }
                 this.page.Focus();
             }
@@ -284,7 +284,7 @@ namespace ComTalk
             {
                 if (!this.shgTrackControl.Set_Home_Offset(this.HomeIndexOffset.Text))
                 {
-                    this.HomeIndexOffset.Text = "ERROR";
+                    this.HomeIndexOffset.SetCurrentValue(TextBox.TextProperty, "ERROR");
                 }
                 this.page.Focus();
             }
