@@ -441,9 +441,9 @@ namespace ComTalk
                                                         burst_control.Burst_Data[i, 2], burst_control.Burst_Data[i, 3], burst_control.Burst_Data[i, 4]);
             }
             burst_control.Burst_Data.Last_Table_Entry = lastEntry;
-            // The device table has 20 slots. Every slot after lastEntry is cleared with zeros, so
-            // rows left over from an earlier longer table do not fire.
-            for (int j = lastEntry + 1; j < 20; j++)
+            // The device table has 20 slots. Every slot from the first unsent row on is cleared
+            // with zeros, so rows left over from an earlier longer table do not fire.
+            for (int j = i; j < 20; j++)
             {
                 burst_control.Burst_Set_Entry_For_Table(j.ToString(), "0", "0", "0", "0", "0");
             }
