@@ -95,13 +95,17 @@ namespace ComTalk.Common.Communications
 			responseFrame.Length = System.Convert.ToByte(response.Substring(1, 1), 16);
 			responseFrame.Command = System.Convert.ToByte(response.Substring(2, 2), 16);
 
+			if (response.Length < (responseFrame.Length * 4) + 8)
+			{
+				return null;
+			}
+
 			// Data
 			var data = new List<ushort>();
 			var i = 0;
 			while (i < responseFrame.Length)
 			{
-				// A length digit larger than the reply actually carries makes Substring throw here
-				// rather than return null.
+				// The reply was checked above to carry as many words as the length digit states.
 				var dataPoint = System.Convert.ToUInt16(response.Substring((4 * i) + 4, 4), 16);
 				data.Add(dataPoint);
 				i++;
