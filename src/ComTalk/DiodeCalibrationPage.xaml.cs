@@ -664,7 +664,7 @@ namespace ComTalk
                 {
                     // The ramp rate is read back only when parsing succeeds, unlike the limit
                     // handlers.
-                    CurrentRampRate.Text = "ERROR";
+                    CurrentRampRate.SetCurrentValue(TextBox.TextProperty, "ERROR");
                 }
 
                
