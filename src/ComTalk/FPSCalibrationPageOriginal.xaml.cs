@@ -116,6 +116,8 @@ namespace ComTalk
             // the same table number.
             FPStableSelectComboBox.ItemsSource = comboboxItemList;
             comboBoxSaveTo.ItemsSource = comboboxItemList;
+            FPStableSelectComboBox.Items.Refresh();
+            comboBoxSaveTo.Items.Refresh();
 
             #endregion
 
