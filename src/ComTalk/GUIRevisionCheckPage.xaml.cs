@@ -144,6 +144,7 @@ namespace ComTalk
                     try
                     {
                         this.NavigationService.Navigate(new PortConnection());
+                        gui_timer.Stop();
                     }
                     catch (NullReferenceException)
                     {
@@ -155,6 +156,7 @@ namespace ComTalk
             {
 
                 this.NavigationService.Navigate(new PortConnection());
+                gui_timer.Stop();
 
             }
             
