@@ -43,8 +43,8 @@ namespace ComTalk
                 {
                     moving_Lbl.Foreground = Brushes.White;
                     // Setting IsEnabled locally replaces the PWR_SW_ON binding that BindData set
-                    // on these buttons. After the first tick, the buttons no longer follow the
-                    // power switch through that binding.
+                    // on these buttons, so the end of this tick disables them again while the
+                    // power switch is off.
                     CCWButton.IsEnabled = true;
                     CWButton.IsEnabled = true;
                     ResetMotorIndexButton.IsEnabled = true;
@@ -209,6 +209,14 @@ namespace ComTalk
                 ResetMotorIndexButton.IsEnabled = true;
                 homeBtn.IsEnabled = true;
                 stop_Btn.Visibility = hide;
+            }
+
+            // The move and reset buttons stay disabled while the power switch is off.
+            if (CMD_CTRL.SYS_Functions.SYS_DATA.PWR_SW_ON != true)
+            {
+                CCWButton.IsEnabled = false;
+                CWButton.IsEnabled = false;
+                ResetMotorIndexButton.IsEnabled = false;
             }
         }
 
