@@ -345,10 +345,11 @@ namespace ComTalk {
             if (CMD_CTRL.SYS_Functions.SYS_DATA.PWR_SW_ON) {
                 if (MotorsCalibrated()) {
                     check_calibration.Stop();
-                    MultiWavelengthGrid.IsEnabled = true;
+                    calibration_Lbl.Visibility = hide;
+                    MultiWavelengthGrid.SetCurrentValue(Grid.IsEnabledProperty, true);
                     refresh_timer.Start();
                 } else {
-                    MultiWavelengthGrid.IsEnabled = false;
+                    MultiWavelengthGrid.SetCurrentValue(Grid.IsEnabledProperty, false);
                     calibration_Lbl.Visibility = (calibration_Lbl.Visibility == hide ? show : hide);
                 }
             }
