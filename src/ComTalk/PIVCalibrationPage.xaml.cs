@@ -158,7 +158,7 @@ namespace ComTalk
             int result;
             // Any text that is not an integer falls through to a device read, which puts the
             // stored value back in the cell.
-            if (Int32.TryParse(textboxCell.Text, out result))
+            if (e.EditAction == DataGridEditAction.Commit && Int32.TryParse(textboxCell.Text, out result))
             {
                 int existing;
                 // If the stored text does not parse, existing stays 0, so typing 0 into such a
