@@ -191,21 +191,31 @@ namespace ComTalk
         }
 
          /// <summary>
-         /// One-shot tick: it reopens the checkbox handlers and re-enables the last toggled
-         /// checkbox.
+         /// One-shot tick: it reopens the checkbox handlers and re-enables the limit
+         /// checkboxes.
          /// </summary>
          private void delaytimer_Tick(object sender, EventArgs e)
         {
             init = true;
             if (activeCheckBox != null) activeCheckBox.IsEnabled = true;
+            SetLimitCheckBoxesEnabled(true);
             delaytimer.Stop();
+        }
+
+        private void SetLimitCheckBoxesEnabled(bool enabled)
+        {
+            DiodeCurrentLimitsCheckBox.IsEnabled = enabled;
+            FPKLimitsEnable.IsEnabled = enabled;
+            PRFlimitsCheckBox.IsEnabled = enabled;
+            DutyControlLimitsCheckBox.IsEnabled = enabled;
+            ConstantPowerLimitsCheckBox.IsEnabled = enabled;
         }
 
 
         /// <summary>
         /// Each toggle handler follows the same order: close the guard, set the named bit, send the
-        /// whole status word, then reopen the guard 500 ms later. Any checkbox event that arrives
-        /// during that window is dropped.
+        /// whole status word, then reopen the guard 500 ms later. The limit checkboxes are disabled
+        /// during that window, and any checkbox event that arrives then is dropped.
         /// </summary>
         private void DiodeCurrentLimitsCheckBox_Checked(object sender, RoutedEventArgs e)
         {
@@ -213,6 +223,7 @@ namespace ComTalk
             if (init == false) return;
             init = false;
 
+            SetLimitCheckBoxesEnabled(false);
             DataLister.GuiOverallStatusWord.SetBit("Diode Max Limits", true);
             // The complete status word is sent, not only this bit, so the other bits go out with
             // whatever values the shared word holds now.
@@ -228,6 +239,7 @@ namespace ComTalk
             if (init == false) return;
             init = false;
 
+            SetLimitCheckBoxesEnabled(false);
             DataLister.GuiOverallStatusWord.SetBit("FPK Ramp Limits", true);
             sys_control.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword()); 
             
@@ -241,6 +253,7 @@ namespace ComTalk
             if (init == false) return;
             init = false;
 
+            SetLimitCheckBoxesEnabled(false);
             DataLister.GuiOverallStatusWord.SetBit("PRF Limits", true);
             sys_control.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
 
@@ -254,6 +267,7 @@ namespace ComTalk
             if (init == false) return;
             init = false;
 
+            SetLimitCheckBoxesEnabled(false);
             DataLister.GuiOverallStatusWord.SetBit("Duty Control Limits", true);
             sys_control.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
             
@@ -267,6 +281,7 @@ namespace ComTalk
             if (init == false) return;
             init = false;
 
+            SetLimitCheckBoxesEnabled(false);
             DataLister.GuiOverallStatusWord.SetBit("Power Feedback Limits", true);
             sys_control.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
             
@@ -281,6 +296,7 @@ namespace ComTalk
             init = false;
 
             // Same bit as the Checked handler. Both diodes' limits are switched off together.
+            SetLimitCheckBoxesEnabled(false);
             DataLister.GuiOverallStatusWord.SetBit("Diode Max Limits", false);
             sys_control.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
            
@@ -294,6 +310,7 @@ namespace ComTalk
             if (init == false) return;
             init = false;
 
+            SetLimitCheckBoxesEnabled(false);
             DataLister.GuiOverallStatusWord.SetBit("FPK Ramp Limits", false);
             sys_control.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
           
@@ -307,6 +324,7 @@ namespace ComTalk
             if (init == false) return;
             init = false;
 
+            SetLimitCheckBoxesEnabled(false);
             DataLister.GuiOverallStatusWord.SetBit("PRF Limits", false);
             sys_control.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
             
@@ -320,6 +338,7 @@ namespace ComTalk
             if (init == false) return;
             init = false;
 
+            SetLimitCheckBoxesEnabled(false);
             DataLister.GuiOverallStatusWord.SetBit("Duty Control Limits", false);
             sys_control.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
           
@@ -334,6 +353,7 @@ namespace ComTalk
             init = false;
 
             // The bit is "Power Feedback Limits", not the group header text.
+            SetLimitCheckBoxesEnabled(false);
             DataLister.GuiOverallStatusWord.SetBit("Power Feedback Limits", false);
             sys_control.Sys_Set_Gui_Overall(DataLister.GuiOverallStatusWord.statusword());
            
