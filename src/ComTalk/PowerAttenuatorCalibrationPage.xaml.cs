@@ -65,7 +65,7 @@ namespace ComTalk
             {
                 DataGridTextColumn dc = new DataGridTextColumn();
                 dc.Binding = new Binding("_" + i);
-                dc.Header = i + "%";
+                dc.Header = (i * 10) + "%";
                 PADataGrid.Columns.Add(dc);
 
             }
@@ -202,6 +202,11 @@ namespace ComTalk
             // Only row 0 has a writable 0% cell; 0% cells in other rows are left unchanged in the
             // device.
             if (row_num != 0 && col_num == 0)
+            {
+                return;
+            }
+
+            if (e.EditAction == DataGridEditAction.Cancel)
             {
                 return;
             }
