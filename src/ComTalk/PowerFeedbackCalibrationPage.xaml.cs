@@ -124,12 +124,13 @@ namespace ComTalk
         }
 
         /// <summary>
-        /// Blocks further handler actions until the timer tick. Only the tick re-enables the box,
-        /// although this method itself never disables it.
+        /// Blocks further handler actions until the timer tick. The box is disabled here and only
+        /// the tick re-enables it.
         /// </summary>
         private void delayChkBx(CheckBox bx)
         {
             init = false;
+            bx.IsEnabled = false;
             activeCheckBox = bx;
             delaytimer.Start();
         }
@@ -200,7 +201,7 @@ namespace ComTalk
                 }
                 else
                 {
-                    this.LDDcontrolLowLimit.Text = "Error";
+                    this.LDDcontrolLowLimit.SetCurrentValue(TextBox.TextProperty, "Error");
                 }
             }
         }
@@ -218,7 +219,7 @@ namespace ComTalk
                 }
                 else
                 {
-                    this.LDDcontrolHighLimit.Text = "Error";
+                    this.LDDcontrolHighLimit.SetCurrentValue(TextBox.TextProperty, "Error");
                 }
             }
         }
@@ -236,7 +237,7 @@ namespace ComTalk
                 }
                 else
                 {
-                    this.PowerShiftLowLimit.Text = "Error";
+                    this.PowerShiftLowLimit.SetCurrentValue(TextBox.TextProperty, "Error");
                 }
             }
         }
@@ -254,7 +255,7 @@ namespace ComTalk
                 }
                 else
                 {
-                    this.PowerShiftHighLimit.Text = "Error";
+                    this.PowerShiftHighLimit.SetCurrentValue(TextBox.TextProperty, "Error");
                 }
             }
         }
