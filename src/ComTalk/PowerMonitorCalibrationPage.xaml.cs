@@ -488,6 +488,11 @@ namespace ComTalk
             // table column 0, which is PM#1.
             int colnum = previousCell.Column.DisplayIndex - 1;
 
+            if (e.EditAction == DataGridEditAction.Cancel)
+            {
+                return;
+            }
+
             TextBox t = e.EditingElement as TextBox;
 
             int dgvalue;
