@@ -428,6 +428,12 @@ namespace ComTalk.Services
             // Final move to the best temperature found on either side. This does nothing if the
             // crystal is already there.
             this.SlowlyChangeTheSetTemperature(peak, peak.MaxSetTemperature, crystalType, token);
+            if (token.IsCancellationRequested)
+            {
+                this.Status = "Optimization Canceled";
+                return false;
+            }
+
             this.Status = "";
 
             return true;
