@@ -566,9 +566,11 @@ namespace ComTalk
                     if (value > 100)
                         value = 100;
 
-                    // The text in the box is sent as typed. The following Get reloads all
-                    // calibration percentages, and the one-way bindings then show the stored
-                    // values.
+                    // The clamped value replaces the text before sending. The following Get
+                    // reloads all calibration percentages, and the one-way bindings then show the
+                    // stored values.
+                    txtBxScal4HG.SetCurrentValue(TextBox.TextProperty, value.ToString());
+
                     temp_ctrl.Temp_Set_Calibration_Percent(txtBxScal4HG.Text, TemperatureControl.TEMPERATURE._4HG);
                     temp_ctrl.Temp_Get_Calibration_Percent();
 
@@ -588,6 +590,8 @@ namespace ComTalk
                 {
                     if (value > 100)
                         value = 100;
+
+                    txtBxScal5HG.SetCurrentValue(TextBox.TextProperty, value.ToString());
 
                     temp_ctrl.Temp_Set_Calibration_Percent(txtBxScal5HG.Text, TemperatureControl.TEMPERATURE._5HG);
                     temp_ctrl.Temp_Get_Calibration_Percent();
@@ -613,6 +617,8 @@ namespace ComTalk
                     if (value > 100)
                         value = 100;
 
+                    txtBxScalD1.SetCurrentValue(TextBox.TextProperty, value.ToString());
+
                     temp_ctrl.Temp_Set_Calibration_Percent(txtBxScalD1.Text, TemperatureControl.TEMPERATURE.Diode);
                     temp_ctrl.Temp_Get_Calibration_Percent();
 
@@ -632,6 +638,8 @@ namespace ComTalk
                 {
                     if (value > 100)
                         value = 100;
+
+                    txtBxScalD2.SetCurrentValue(TextBox.TextProperty, value.ToString());
 
                     temp_ctrl.Temp_Set_Calibration_Percent(txtBxScalD2.Text, TemperatureControl.TEMPERATURE.Laser);
                     temp_ctrl.Temp_Get_Calibration_Percent();
@@ -655,7 +663,7 @@ namespace ComTalk
 
                     // Here the clamped value replaces the text before sending, so entering 150
                     // sends "100".
-                    txtBxScalSesam.Text = value.ToString();
+                    txtBxScalSesam.SetCurrentValue(TextBox.TextProperty, value.ToString());
 
                     temp_ctrl.Temp_Set_Calibration_Percent(txtBxScalSesam.Text, TemperatureControl.TEMPERATURE.QSW);
                     temp_ctrl.Temp_Get_Calibration_Percent();
@@ -677,6 +685,8 @@ namespace ComTalk
                     if (value > 100)
                         value = 100;
 
+                    txtBxScalSHG.SetCurrentValue(TextBox.TextProperty, value.ToString());
+
                     temp_ctrl.Temp_Set_Calibration_Percent(txtBxScalSHG.Text, TemperatureControl.TEMPERATURE.SHG);
                     temp_ctrl.Temp_Get_Calibration_Percent();
 
@@ -697,6 +707,8 @@ namespace ComTalk
                 {
                     if (value > 100)
                         value = 100;
+
+                    txtBxScalTHG.SetCurrentValue(TextBox.TextProperty, value.ToString());
 
                     temp_ctrl.Temp_Set_Calibration_Percent(txtBxScalTHG.Text, TemperatureControl.TEMPERATURE.THG);
                     temp_ctrl.Temp_Get_Calibration_Percent();
