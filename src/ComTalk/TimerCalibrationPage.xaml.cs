@@ -220,7 +220,11 @@ namespace ComTalk
         private void qswDelaySv_Btn_Click(object sender, RoutedEventArgs e)
         {
             ushort usVal;
-            ushort.TryParse(QSWDelay.Text, out usVal);
+            if (!ushort.TryParse(QSWDelay.Text, out usVal))
+            {
+                pulse_control.PULSE_DATA.QSW_OFFTIME_COMPENSATE = "ERR";
+                return;
+            }
             pulse_control.Pulse_Set_QSW_Offtime_Gate_Delay_Compensate(usVal.ToString());
             pulse_control.Pulse_Get_QSW_Offtime_Gate_Delay_Compensate();
         }
