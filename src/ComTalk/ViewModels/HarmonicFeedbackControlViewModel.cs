@@ -225,6 +225,7 @@ namespace ComTalk.ViewModels
 
             // This runs off the UI thread. If the token is cancelled before the task starts, the
             // body never runs.
+            var token = _token;
             Task.Factory.StartNew(() =>
             {
                 CurrentlyOptimizing = true;
@@ -233,12 +234,13 @@ namespace ComTalk.ViewModels
                 _service.CheckPec();
                 if (_service.PulseEnergy100)
                 {
-                    _service.OptimizeThg(_token);
-                    _service.OptimizeShg(_token);
+                    _service.OptimizeThg(token);
+                    _service.OptimizeShg(token);
                 }
-                // The flag is cleared once both steps return, whether or not they were cancelled.
-                CurrentlyOptimizing = false;
-            }, _token);
+                // The flag is cleared once both steps return, unless a newer run has started since.
+                if (token == _token)
+                    CurrentlyOptimizing = false;
+            }, token);
         }
 
         public bool CanStopCalibration
