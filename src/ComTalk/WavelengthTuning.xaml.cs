@@ -121,6 +121,10 @@ namespace ComTalk
             // same boxes, and this re-enables them after 500 ms.
             foreach (CheckBox box in activeCheckBox)
                 if (box != null) box.IsEnabled = true;
+            Binding inversePower = new Binding("PWR_SW_ON");
+            inversePower.Source = CMD_CTRL.SYS_Functions.SYS_DATA;
+            inversePower.Converter = new InverseBoolConverter();
+            MultipleTuningCheckBox.SetBinding(IsEnabledProperty, inversePower);
             RefreshScreen();
             delaytimer.Stop();
             // This is the only place that sets init back to true, so every path that clears init
@@ -160,10 +164,6 @@ namespace ComTalk
             // them.
             foreach(CheckBox box in activeCheckBox)
                 box.IsEnabled = false;
-            wave_control.WaveLength_Data.Cali_HomeSwitch = true;
-            wave_control.WaveLength_Data.Cali_Enabled = true;
-            autoTrack_control.SHGAutoData.Cali_HomeSwitch = true;
-            autoTrack_control.SHGAutoData.Cali_Enabled = true;
         }
 
         private void RefreshScreen()
