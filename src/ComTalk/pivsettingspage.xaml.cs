@@ -254,9 +254,9 @@ namespace ComTalk
                     }
                     temp = System.Math.Round((temp), 2);
                     SPenergy.Text = temp.ToString();
-                    // The second-pulse value is sent through the same PIV_Set_Energy call used for
-                    // the first pulse.
-                    piv_controls.PIV_Set_Energy(SPenergy.Text);
+                    // The first-pulse share (100 minus the second) is sent through PIV_Set_Energy.
+                    FPenergy.Text = String.Format("{0:0.00}", 100 - temp);
+                    piv_controls.PIV_Set_Energy(FPenergy.Text);
                     PERscrollBar.Value = temp;
                     page.Focus();
                 }
