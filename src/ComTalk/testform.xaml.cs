@@ -69,13 +69,13 @@ namespace ComTalk
         private void TestButton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
 
-            // A TextBox's Text is an empty string rather than null, so these checks do not stop an
-            // empty word count; Convert.ToInt32 then throws a FormatException. Only a missing
-            // command selection returns early.
-            if ((WordCount.Text != null) &&
+            // A word count that is not a valid integer, or a missing command selection, returns
+            // early.
+            int wordCount;
+            if ((int.TryParse(WordCount.Text, out wordCount)) &&
                 (InputBox.Text != null) &&
                 (CommandSelect.SelectedItem is string))
-                ResponseBox.Text = CommandList.Commands.CreateCommandString(Convert.ToInt32(WordCount.Text),
+                ResponseBox.Text = CommandList.Commands.CreateCommandString(wordCount,
                     ((CommandSelect.SelectedItem) as string),
                      InputBox.Text);
             else
