@@ -82,7 +82,7 @@ namespace Common
                 return;
             this._statusword = word;
             queue = StatusWord.BreakToBits(this._statusword);
-            for (int i = 0; i < queue.Length; i++)
+            for (int i = 0; i < queue.Length && i < this._statuslist.Count; i++)
             {
                 int loc = this._statuslist[i].location;
                 this._statuslist[loc].value = (queue[loc]=='1') ? true : false;
@@ -214,7 +214,7 @@ namespace Common
                 _statusword = (Convert.ToInt32(_statusword,16) | Convert.ToInt32(wordmodifier,16)).ToString("X").PadLeft(_count / 4, '0');
                 string templocation = BreakToBits(_statusword);
                 int point,loc;
-                for (point =0;point< templocation.Length;point++)
+                for (point =0;point< templocation.Length && point < this._statuslist.Count;point++)
                 {
                     loc = this._statuslist[point].location;
                     this._statuslist[loc].value = (templocation[loc] == '1') ? true : false;
@@ -230,7 +230,7 @@ namespace Common
             bool flag = false;
             if (name == null)
                 return false;
-			for(int i=0; i < _count;i++)
+			for(int i=0; i < _count && i < _statuslist.Count;i++)
 			{
 				if(_statuslist[i].name == name)
 				{
@@ -271,7 +271,7 @@ namespace Common
 
             if (name == null)
                 return -1;
-            for (int i = 0; i < _count; i++)
+            for (int i = 0; i < _count && i < _statuslist.Count; i++)
             {
                 if (_statuslist[i].name == name)
                 {
