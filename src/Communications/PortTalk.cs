@@ -198,6 +198,10 @@ namespace Communications
 
             try
             {
+                if (_serialPort.IsOpen && _serialPort.PortName != _portName)
+                {
+                    _serialPort.Close();
+                }
                 _serialPort.PortName = _portName;
                 _serialPort.BaudRate = 19200;
                 _serialPort.Parity = Parity.None;
@@ -273,10 +277,9 @@ namespace Communications
                         _serialPort.Close();
                         Thread.Sleep(50);
                         _serialPort.Open();
-                        // In this branch success only means the port opened again. No probe is
-                        // sent, yet ConnectionOK is set from IsOpen.
-                        ConnectionOK = _serialPort.IsOpen;
-                        return _serialPort.IsOpen;
+                        // Once the port is open again, the probe branch checks for a reply.
+                        ConnectionOK = _serialPort.IsOpen && ConnectionChecker;
+                        return ConnectionOK;
                     }
                     catch (Exception exception)
                     {
@@ -497,13 +500,13 @@ namespace Communications
                     int num = 0;
                     try
                     {
-                        // Polls up to five times, 100 ms apart, until one Read returns at least 8
-                        // characters. Only the count from the last Read is kept, and each Read
-                        // writes over the same buffer from index 0.
+                        // Polls up to five times, 100 ms apart, until at least 8 characters have
+                        // arrived in total. Each Read appends after the characters already
+                        // received.
                         for (int i = 0; ((num < 8) && (i < 5)); i++)
                         {
                             Thread.Sleep(100);
-                            num = _serialPort.Read(rxString, 0, 60);
+                            num += _serialPort.Read(rxString, num, 60 - num);
                         }
                     }
                     catch (TimeoutException)
@@ -511,7 +514,7 @@ namespace Communications
                         MessageBox.Show("Could not write to " + _portName + " port. Timed Out!!");
                         return "";
                     }
-                    // Drops the last five characters of what the final Read returned, for example
+                    // Drops the last five characters of what was received, for example
                     // num 12 keeps the first 7 characters. A read shorter than 5 characters makes
                     // Remove throw ArgumentOutOfRangeException.
                     output = new string(rxString).Remove(num - 5);
