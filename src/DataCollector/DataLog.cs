@@ -18,7 +18,7 @@ namespace DataCollector
 
         private Communications.PortTalk _portchat;
 
-        private CommandList.Commands _commandlist;
+        private CommandList.Commands _commandlist = new CommandList.Commands();
 
         /// <summary>
         /// Data Log
