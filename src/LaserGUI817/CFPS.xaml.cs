@@ -122,7 +122,7 @@ namespace LaserGUI817
                     // Writing the parsed value back normalises the text, for example "007" becomes
                     // "7", and the binding pushes that value into PE_DATA.
                     textbox.Text = "" + fps_val;
-                    data[count] = textbox.Text;
+                    data[textboxes.IndexOf(textbox)] = textbox.Text;
                     count++;
                 }
             }
