@@ -238,7 +238,7 @@ namespace LaserGUI817
                 {
                     // Writes the parsed value back so the device receives the normalized digits,
                     // e.g. "007" is sent as "7".
-                    this.txtBx_input.Text = temp.ToString();
+                    this.txtBx_input.SetCurrentValue(TextBox.TextProperty, temp.ToString());
                     this.power_function.Power_Set_0_percent(this.txtBx_input.Text);
                     // The read-back follows the write so the field shows what the device actually
                     // holds, not what was typed.
@@ -282,7 +282,7 @@ namespace LaserGUI817
                 uint temp;
                 if (uint.TryParse(tbx.Text, out temp))
                 {
-                    tbx.Text = temp.ToString();
+                    tbx.SetCurrentValue(TextBox.TextProperty, temp.ToString());
                     // The value is sent first and the same cell is read back after, so the
                     // displayed value reflects the device.
                     this.power_function.Power_Set_PA_Table(tbx.Text, row,col);
