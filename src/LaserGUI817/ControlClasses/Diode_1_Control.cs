@@ -129,7 +129,7 @@ namespace LaserGUI817.ControlClasses
             {
                 // The hours counter is eight hex characters, read with a _10 scale, so one decimal
                 // place.
-                string data = Com_Utility.FormatData(cmd_data.Substring(8, 8), Com_Utility.STD_UNITS._10, Com_Utility.DIR.From_Port, Com_Utility.DATA_SIZE.Word);
+                string data = Com_Utility.FormatData(cmd_data.Substring(8, 8), Com_Utility.STD_UNITS._10, Com_Utility.DIR.From_Port, Com_Utility.DATA_SIZE.DWord);
                 d1_data.Hours = data;
             }
         }
