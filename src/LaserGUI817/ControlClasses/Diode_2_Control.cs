@@ -103,9 +103,9 @@ namespace LaserGUI817.ControlClasses
          {
              if (Address == Com_Utility.HexToInt(HRS))
              {
-                 // Eight hex characters are passed together with DATA_SIZE.Word, while Set_HRS
-                 // writes hours as a DWord.
-                 string Data = Com_Utility.FormatData(cmd_data.Substring(8, 8), Com_Utility.STD_UNITS._10, Com_Utility.DIR.From_Port, Com_Utility.DATA_SIZE.Word);
+                 // Eight hex characters are passed together with DATA_SIZE.DWord, matching how
+                 // Set_HRS writes hours as a DWord.
+                 string Data = Com_Utility.FormatData(cmd_data.Substring(8, 8), Com_Utility.STD_UNITS._10, Com_Utility.DIR.From_Port, Com_Utility.DATA_SIZE.DWord);
                  d2_data.Hours = Data;
              }
          }
