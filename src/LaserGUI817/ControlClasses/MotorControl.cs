@@ -264,7 +264,7 @@ namespace LaserGUI817.ControlClasses
             int ycurPosition = Convert.ToInt32(Y_Motor.MotorIndex);
 
             //if our index is limited and we traveled the max before reaching 0
-            if (Y_Motor.ResetIndexValue > 0)
+            if (Y_Motor.ResetIndexValue >= 0)
             {
                 //send the switched ending index to the machine
                 Set_Motor_Pos_to_Index(Motor.Y_Motor, Y_Motor.ResetIndexValue + "");
@@ -341,7 +341,7 @@ namespace LaserGUI817.ControlClasses
                     //this will move the motor to its limit followed by a reset
                     Y_Motor.StepToMove = Y_Motor.MaxMoveIndex - ycurPosition;
                     // This is queued for the next idle cycle. It is applied only while the value
-                    // is above zero, as checked at the top of the handler.
+                    // is not negative, as checked at the top of the handler.
                     Y_Motor.ResetIndexValue = Y_Motor.MinMoveIndex;
                 }
                 else
@@ -378,7 +378,7 @@ namespace LaserGUI817.ControlClasses
             int xcurPosition = Convert.ToInt32(X_Motor.MotorIndex);
 
             //if our index is limited and we traveled the max before reaching 0
-            if (X_Motor.ResetIndexValue > 0)
+            if (X_Motor.ResetIndexValue >= 0)
             {
                 //send the switched ending index to the machine
                 Set_Motor_Pos_to_Index(Motor.X_Motor, X_Motor.ResetIndexValue + "");
@@ -488,7 +488,7 @@ namespace LaserGUI817.ControlClasses
             int beamcurPosition = Convert.ToInt32(Beam_Sep.Beam_Sep_Motor.MotorIndex);
 
             //if our index is limited and we traveled the max before reaching 0
-            if (Beam_Sep.Beam_Sep_Motor.ResetIndexValue > 0)
+            if (Beam_Sep.Beam_Sep_Motor.ResetIndexValue >= 0)
             {
                 //send the switched ending index to the machine
                 Set_Motor_Pos_to_Index(Motor.Beam_Sep, Beam_Sep.Beam_Sep_Motor.ResetIndexValue + "");
@@ -598,7 +598,7 @@ namespace LaserGUI817.ControlClasses
             int pmcurPosition = Convert.ToInt32(Phase_Match.Phase_Match_Motor.MotorIndex);
 
             //if our index is limited and we traveled the max before reaching 0
-            if (Phase_Match.Phase_Match_Motor.ResetIndexValue > 0)
+            if (Phase_Match.Phase_Match_Motor.ResetIndexValue >= 0)
             {
                 //send the switched ending index to the machine
                 Set_Motor_Pos_to_Index(Motor.PM, Phase_Match.Phase_Match_Motor.ResetIndexValue + "");
