@@ -62,11 +62,14 @@ namespace LaserGUI817.ControlClasses
         {
             // The second character is the command type. "2" and "5" go to the set queue, and
             // everything else goes to the get queue.
-            if (cmd.Substring(1, 1) == "2" || 
-				cmd.Substring(1, 1) == "5")
-                setQ.Enqueue(cmd);
-            else
-                getQ.Enqueue(cmd);
+            lock (queueLock)
+            {
+                if (cmd.Substring(1, 1) == "2" || 
+				    cmd.Substring(1, 1) == "5")
+                    setQ.Enqueue(cmd);
+                else
+                    getQ.Enqueue(cmd);
+            }
 
         }
         #endregion
@@ -78,16 +81,20 @@ namespace LaserGUI817.ControlClasses
         private static Queue<string> resendQ; // Global SET Queue
         private static Queue<string> responseQ; // queue to wait for driver respons
         private static Queue<string> updateQ;
+        private static readonly object queueLock = new object(); // guards the shared queues
 
         /// <summary>
         /// responseQ is left intact, so replies already received are still checked after a clear.
         /// </summary>
         public void ClearQues() // Clear all queues
         {
-            resendQ.Clear();
-            setQ.Clear();
-            getQ.Clear();
-            updateQ.Clear();
+            lock (queueLock)
+            {
+                resendQ.Clear();
+                setQ.Clear();
+                getQ.Clear();
+                updateQ.Clear();
+            }
         }
 
         #endregion
@@ -121,12 +128,17 @@ namespace LaserGUI817.ControlClasses
                 gui_face.SYS_Functions.BLOCK_SENDING = false;
                 // Retries take priority over new writes, and writes take priority over reads, so a
                 // failed command goes out again before anything newer.
-                if (resendQ.Count != 0)
-                    command = resendQ.Dequeue();
-                else if (setQ.Count != 0)
-                    command = setQ.Dequeue();
-                else
-                    command = getQ.Dequeue(); // retreaves the next command 
+                lock (queueLock)
+                {
+                    if (resendQ.Count != 0)
+                        command = resendQ.Dequeue();
+                    else if (setQ.Count != 0)
+                        command = setQ.Dequeue();
+                    else if (getQ.Count != 0)
+                        command = getQ.Dequeue(); // retreaves the next command 
+                    else
+                        command = null;
+                }
 
                 Thread.Sleep(10); // 10 ms delay
                 if (command != null && command != string.Empty)
@@ -181,13 +193,13 @@ namespace LaserGUI817.ControlClasses
                                 // The command and its reply are joined with a comma, and the
                                 // responder splits on commas. This assumes that neither string
                                 // contains a comma.
-                                responseQ.Enqueue(command + "," + reply); // Queue for the check respons thread
+                                lock (queueLock) responseQ.Enqueue(command + "," + reply); // Queue for the check respons thread
                             }
                             reply = null; // RESET THE SENT DATA
 
                         }
                         else
-                            resendQ.Enqueue(command); // resend the Command
+                            lock (queueLock) resendQ.Enqueue(command); // resend the Command
                         Thread.Sleep(10);// wait 10 ms
                     }
 	
@@ -212,7 +224,8 @@ namespace LaserGUI817.ControlClasses
                     continue;
                 }
 
-                string cmd_set = responseQ.Dequeue();
+                string cmd_set;
+                lock (queueLock) cmd_set = responseQ.Dequeue();
                 string[] cmd_pair = cmd_set.Split(','); // sepearte the commands
                 // The reply's last four characters are its checksum, computed here over everything
                 // before them; a mismatch sends the original command back through resendQ, where
@@ -221,7 +234,7 @@ namespace LaserGUI817.ControlClasses
                 if (string.Compare(chk_sum, cmd_pair[1].Substring(cmd_pair[1].Length - 4), true) != 0)
                 {
                     // resend command on failed check sum
-                    resendQ.Enqueue(cmd_pair[0]); // retransmit the command
+                    lock (queueLock) resendQ.Enqueue(cmd_pair[0]); // retransmit the command
                     continue;
 
 
@@ -251,7 +264,7 @@ namespace LaserGUI817.ControlClasses
                             }
                         case "01": //  Check Sum Error
                             {
-                                resendQ.Enqueue(cmd_pair[0]); // retransmit the command
+                                lock (queueLock) resendQ.Enqueue(cmd_pair[0]); // retransmit the command
                                 break;
                             }
                         case "02": // Maximum number of words in a partial write attep tempted
@@ -273,7 +286,7 @@ namespace LaserGUI817.ControlClasses
                                 }
                                 else
                                 {
-                                    updateQ.Enqueue(cmd_pair[0].Substring(2, 6) + cmd_pair[1]);
+                                    lock (queueLock) updateQ.Enqueue(cmd_pair[0].Substring(2, 6) + cmd_pair[1]);
                                     break;
                                 }
                             }
@@ -294,7 +307,7 @@ namespace LaserGUI817.ControlClasses
                             }
                         case "06": //Driver Busy
                             {
-                                resendQ.Enqueue(cmd_pair[0]); // retransmit the command
+                                lock (queueLock) resendQ.Enqueue(cmd_pair[0]); // retransmit the command
                                 gui_face.cmd_feedback.Reply_Information = "Motor driver is busy: " + cmd_pair[0].Substring(8);
                                 break;
                             }
@@ -314,7 +327,7 @@ namespace LaserGUI817.ControlClasses
                                 // still forwarded to the updater.
                                 if (cmd_pair[0].Substring(1, 1) == "3" ||
 									cmd_pair[0].Substring(1, 1) == "7") // command added to update queue
-                                    updateQ.Enqueue(cmd_pair[0].Substring(2, 6) + cmd_pair[1]);
+                                    lock (queueLock) updateQ.Enqueue(cmd_pair[0].Substring(2, 6) + cmd_pair[1]);
                               
                                 break;
                             }
@@ -326,12 +339,12 @@ namespace LaserGUI817.ControlClasses
                     // add a check for the return comment
                     // must be the same as the sent command id
                     if (Com_Utility.HexToInt(cmd_pair[0].Substring(10, 2)) + 128 != Com_Utility.HexToInt(cmd_pair[1].Substring(2, 2)))
-                        resendQ.Enqueue(cmd_pair[0]); // retransmit the command
+                        lock (queueLock) resendQ.Enqueue(cmd_pair[0]); // retransmit the command
                     else
                     {
                         // The six-character prefix (characters 2–7) is put in front of the reply.
                         // Its first two characters choose the handler in UpdateStructs.
-                        updateQ.Enqueue(cmd_pair[0].Substring(2, 6) + cmd_pair[1]);
+                        lock (queueLock) updateQ.Enqueue(cmd_pair[0].Substring(2, 6) + cmd_pair[1]);
                         gui_face.SYS_Functions.SYS_DATA.Connection_String_Status = (string.Compare(gui_face.SYS_Functions.SYS_DATA.Connection_String_Status, "GOOD") == 0) ? "OK" : "GOOD";
 
                     }
@@ -359,7 +372,9 @@ namespace LaserGUI817.ControlClasses
                     continue;
                 }
 
-                string updater = updateQ.Dequeue();
+                string updater;
+                lock (queueLock) updater = updateQ.Count != 0 ? updateQ.Dequeue() : null;
+                if (updater == null) continue;
                 // These routing codes are decimal-looking strings. Any code not listed here is
                 // reported as unknown and its data is dropped.
                 switch (updater.Substring(0, 2))
