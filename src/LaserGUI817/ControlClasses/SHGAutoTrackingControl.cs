@@ -1544,7 +1544,7 @@ namespace LaserGUI817.ControlClasses
             // The columns are those the page saves from the crystal grid, in AutoCrystal_Data's
             // property order: HomeBWith1stRange, CrystalNumber, MultipleTuningRanges, Min, Mid,
             // Max, Home A, Home B, Scale.
-            for (int i = 1; i < filelist.Count && i < 6; i++) //skip the header line of the file
+            for (int i = 1; i < filelist.Count && i <= 6; i++) //skip the header line of the file
             {
                 double.TryParse(filelist[i][3], out xmin);
                 double.TryParse(filelist[i][4], out xmid);
