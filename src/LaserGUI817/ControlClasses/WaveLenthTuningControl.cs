@@ -1101,11 +1101,10 @@ namespace LaserGUI817.ControlClasses
                 double homeA = Convert.ToDouble(wavelength_data.HomeA_Wavelength);
                 double homeB = Convert.ToDouble(wavelength_data.HomeB_Wavelength);
                 double current_wl = Convert.ToDouble(wavelength_data.Current_Wavelength);
-                wavelength_data.TuneWavelengthTo = wavelength;
-                // TuneWavelengthTo is recorded even when the call is ignored while busy, and the
-                // call still returns true. The value then takes effect when the running tune
-                // finishes and the device is written.
+                // A call made while busy is ignored and still returns true. TuneWavelengthTo is
+                // left as it was, so the running tune writes its own target when it finishes.
                 if (tuning_Q.Count != 0 || wavelength_data.Lock_Controls) { return true; }
+                wavelength_data.TuneWavelengthTo = wavelength;
                 // With auto tracking on, the SHG tracker must accept the fundamental divided by
                 // the harmonic factor. Otherwise nothing is queued and the controls stay as they
                 // were.
@@ -1115,12 +1114,12 @@ namespace LaserGUI817.ControlClasses
 
                 wavelength_data.TargetRangeIs2nd = false;
                 wavelength_data.TuningComplete = false;
-                // Lock_Controls is already set before the range checks. A request outside the
-                // range returns false with the controls still locked and no timer running.
+                // Clearing TuningComplete locks the controls before the range checks. A request
+                // outside the range sets it again and returns false with no timer running.
                 wavelength_data.Lock_Controls = true;
                 if (wavelength_data.MultipleTuningRanges)
                 {
-                    if (result < a_min || result > b_max) { return false; }
+                    if (result < a_min || result > b_max) { wavelength_data.TuningComplete = true; return false; }
                     if (wavelength_data.In2ndRange)
                     {
                         if (result < b_min)
@@ -1170,7 +1169,7 @@ namespace LaserGUI817.ControlClasses
                 }
                 else
                 {
-                    if (result < a_min || result > a_max) { return false; }
+                    if (result < a_min || result > a_max) { wavelength_data.TuningComplete = true; return false; }
 
                     wavelength_data.TargetRangeIs2nd = false;
                     tuning_Q.Enqueue(new TuningStruct(Stages.Tune, result, homeA));
