@@ -25,8 +25,8 @@ namespace LaserGUI817.Converters
             // instead of throwing.
             if (double.TryParse((string)value, out out_val))
             {
-                // Returns a double, not a string, even though targetType must be string.
-                return 100 - out_val;
+                // Returns a string, matching the required targetType.
+                return (100 - out_val).ToString();
             }
             else
             {
@@ -49,7 +49,7 @@ namespace LaserGUI817.Converters
 
             if (double.TryParse((string)value, out out_val))
             {
-                return 100 - out_val;
+                return (100 - out_val).ToString();
             }
             else
             {
