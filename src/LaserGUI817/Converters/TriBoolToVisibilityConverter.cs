@@ -13,8 +13,8 @@ namespace LaserGUI817.Converters {
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
             // A boxed bool? is either null or a boxed bool, so this also matches plain bool
-            // values; a null value fails the test and is returned as is.
-            if (value is bool?) {
+            // values; a null value is handled separately and yields Collapsed.
+            if (value == null || value is bool?) {
                 bool? v = (bool?)value;
                 if (v.HasValue && v.Value)
                     return Visibility.Visible;
