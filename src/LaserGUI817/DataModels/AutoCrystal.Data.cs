@@ -140,6 +140,7 @@ namespace LaserGUI817.DataModels
             {
                 this.midwave = value;
                 NotifyPropertyChanged("MidWavelength");
+                NotifyPropertyChanged("HomeBWith1stRange");
             }
         }
         public String MaxWavelength
