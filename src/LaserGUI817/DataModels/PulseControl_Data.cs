@@ -274,8 +274,8 @@ namespace LaserGUI817.DataModels
             }
         }
         /// <summary>
-        /// The property name is spelled PW_DELAL_TIME, but the notice is raised for
-        /// "PW_DELAY_TIME", so a binding to this property gets no change notice.
+        /// The property name is spelled PW_DELAL_TIME, and the notice is raised under that
+        /// same name, so a binding to this property gets the change notice.
         /// </summary>
         public string PW_DELAL_TIME
         {
@@ -283,7 +283,7 @@ namespace LaserGUI817.DataModels
             set
             {
                 _pw_delay_time = value;
-                NotifyPropertyChanged("PW_DELAY_TIME");
+                NotifyPropertyChanged("PW_DELAL_TIME");
             }
         }
         public string INTERNAL_FREQ
