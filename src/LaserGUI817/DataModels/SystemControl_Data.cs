@@ -350,11 +350,11 @@ namespace LaserGUI817.DataModels
         }
         /// <summary>
         /// The bit this reflects depends on firmware. Status08h uses bit 5 up to 1.48 and bit 9
-        /// from 1.49, but this getter always reads index 5.
+        /// from 1.49, and this getter reads the same index.
         /// </summary>
         public bool CHILLER_ON
         {
-            get { return status_08h[5]; }
+            get { return firm_double < 1.49 ? status_08h[5] : status_08h[9]; }
             set
             {
                 NotifyOfPropertyChange("CHILLER_ON");
