@@ -25,8 +25,9 @@ namespace ComTalk.Tests
             bool connected;
             try
             {
-                // A silent board fails the check, which closes the port: only a closed port takes a new name.
+                // A silent board fails the check, which closes the port, and the retry on the reopened port.
                 line.Board.Silent = true;
+                Assert.False(DataLog.DLog.CheckConnection());
                 Assert.False(DataLog.DLog.CheckConnection());
                 line.Board.Silent = false;
 

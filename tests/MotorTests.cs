@@ -315,6 +315,17 @@ namespace ComTalk.Tests
             // 1000 steps to the limit, the index relabelled 1000, then the 500 left
             Assert.Equal(new[] { "61010003E8", "63010003E8", "61010001F4" }, sent);
             Assert.Equal(offset + 64000, motor.MotorOffset);
+
+            // a lowest index of 0 is relabelled too: from 1500, 500 to the limit 2000, index 0, the 500 left
+            sent.Clear();
+            line.Board.Answered += seen;
+            try
+            {
+                beam.Mtr_Move_Motor(2000, 0, 1000);
+                Assert.True(BoardFixture.Pump(() => !motor.MovementTimerOn, 40000));
+            }
+            finally { line.Board.Answered -= seen; }
+            Assert.Equal(new[] { "61010001F4", "6301000000", "61010001F4" }, sent);
         }
     }
 }

@@ -147,7 +147,10 @@ namespace ComTalk.Tests
             // once the queue is empty the wavelength is written as beam positions 0 and 1.
             var data = Calibrate();
             var beam = CTRL.BeamMotorFunctions.Beam_Sep_Data;
-            var moves = Moves(() => Assert.True(Wave.TuneWavelengthTo("750")), () => data.TuningComplete && beam.X0 == "750", 60000);
+            Assert.False(Wave.TuneWavelengthTo("900"));     // out of range: refused, the controls stay free
+            // a second target while the tune runs is ignored and does not become the written wavelength
+            var moves = Moves(() => Assert.True(Wave.TuneWavelengthTo("750") && Wave.TuneWavelengthTo("760")),
+                () => data.TuningComplete && beam.X0 == "750", 60000);
             Assert.Equal(new[] { "0161" }, moves);
             Assert.Equal(750, Convert.ToDouble(data.Current_Wavelength), 2);
             Assert.False(data.Lock_Controls);
