@@ -2737,8 +2737,7 @@ namespace LaserGUI817.ControlClasses
                 /// </summary>
                 public void Mtr_Set_Phase_Microstep(int step)
                 {
-                    MotorControl.MicroStep horse = motor_ctrl.String_To_Step(step);
-                    motor_ctrl.Set_Microstep(MotorControl.Motor.PM, horse);
+                    motor_ctrl.Set_Microstep(MotorControl.Motor.PM, motor_ctrl.String_To_Step(step));
                 }
                 /// <summary>
                 /// The integer goes through the motor control's conversion before it is sent as a
@@ -2746,8 +2745,7 @@ namespace LaserGUI817.ControlClasses
                 /// </summary>
                 public void Mtr_Set_Phase_Current(int current)
                 {
-                    MotorControl._Current horse2 = motor_ctrl.String_To_Current(current);
-                    motor_ctrl.Set_Current(MotorControl.Motor.PM, horse2);
+                    motor_ctrl.Set_Current(MotorControl.Motor.PM, motor_ctrl.String_To_Current(current));
                 }
                 public void Mtr_Set_Phase_HomeRange(string range)
                 {
@@ -3008,13 +3006,11 @@ namespace LaserGUI817.ControlClasses
                 }
                 public void Mtr_Set_Beam_Microstep(int step)
                 {
-                    MotorControl.MicroStep horse = motor_ctrl.String_To_Step(step);
-                    motor_ctrl.Set_Microstep(MotorControl.Motor.Beam_Sep, horse);
+                    motor_ctrl.Set_Microstep(MotorControl.Motor.Beam_Sep, motor_ctrl.String_To_Step(step));
                 }
                 public void Mtr_Set_Beam_Current(int current)
                 {
-                    MotorControl._Current horse2 = motor_ctrl.String_To_Current(current);
-                    motor_ctrl.Set_Current(MotorControl.Motor.Beam_Sep, horse2);
+                    motor_ctrl.Set_Current(MotorControl.Motor.Beam_Sep, motor_ctrl.String_To_Current(current));
                 }
                 public void Mtr_Set_Beam_HomeRange(string range)
                 {
@@ -3236,13 +3232,11 @@ namespace LaserGUI817.ControlClasses
                 }
                 public void Mtr_Set_X_Microstep(int step)
                 {
-                    MotorControl.MicroStep horse = motor_ctrl.String_To_Step(step);
-                    motor_ctrl.Set_Microstep(MotorControl.Motor.X_Motor, horse);
+                    motor_ctrl.Set_Microstep(MotorControl.Motor.X_Motor, motor_ctrl.String_To_Step(step));
                 }
                 public void Mtr_Set_X_Current(int current)
                 {
-                    MotorControl._Current horse2 = motor_ctrl.String_To_Current(current);
-                    motor_ctrl.Set_Current(MotorControl.Motor.X_Motor, horse2);
+                    motor_ctrl.Set_Current(MotorControl.Motor.X_Motor, motor_ctrl.String_To_Current(current));
                 }
                 public void Mtr_Set_X_HomeRange(string range)
                 {
@@ -3364,13 +3358,11 @@ namespace LaserGUI817.ControlClasses
                 }
                 public void Mtr_Set_Y_Microstep(int step)
                 {
-                    MotorControl.MicroStep horse = motor_ctrl.String_To_Step(step);
-                    motor_ctrl.Set_Microstep(MotorControl.Motor.Y_Motor, horse);
+                    motor_ctrl.Set_Microstep(MotorControl.Motor.Y_Motor, motor_ctrl.String_To_Step(step));
                 }
                 public void Mtr_Set_Y_Current(int current)
                 {
-                    MotorControl._Current horse2 = motor_ctrl.String_To_Current(current);
-                    motor_ctrl.Set_Current(MotorControl.Motor.Y_Motor, horse2);
+                    motor_ctrl.Set_Current(MotorControl.Motor.Y_Motor, motor_ctrl.String_To_Current(current));
                 }
                 public void Mtr_Set_Y_HomeRange(string range)
                 {
@@ -3516,13 +3508,11 @@ namespace LaserGUI817.ControlClasses
                 }
                 public void Mtr_Set_PA_Microstep(int step)
                 {
-                    MotorControl.MicroStep horse = motor_ctrl.String_To_Step(step);
-                    motor_ctrl.Set_Microstep(MotorControl.Motor.Power_Attenuator, horse);
+                    motor_ctrl.Set_Microstep(MotorControl.Motor.Power_Attenuator, motor_ctrl.String_To_Step(step));
                 }
                 public void Mtr_Set_PA_Current(int current)
                 {
-                    MotorControl._Current horse2 = motor_ctrl.String_To_Current(current);
-                    motor_ctrl.Set_Current(MotorControl.Motor.Power_Attenuator, horse2);
+                    motor_ctrl.Set_Current(MotorControl.Motor.Power_Attenuator, motor_ctrl.String_To_Current(current));
                 }
                 public void Mtr_Set_PA_HomeRange(string range)
                 {
@@ -3644,13 +3634,11 @@ namespace LaserGUI817.ControlClasses
                 }
                 public void Mtr_Set_Gen1_Microstep(int step)
                 {
-                    MotorControl.MicroStep horse = motor_ctrl.String_To_Step(step);
-                    motor_ctrl.Set_Microstep(MotorControl.Motor.Gen_Mtr1, horse);
+                    motor_ctrl.Set_Microstep(MotorControl.Motor.Gen_Mtr1, motor_ctrl.String_To_Step(step));
                 }
                 public void Mtr_Set_Gen1_Current(int current)
                 {
-                    MotorControl._Current horse2 = motor_ctrl.String_To_Current(current);
-                    motor_ctrl.Set_Current(MotorControl.Motor.Gen_Mtr1, horse2);
+                    motor_ctrl.Set_Current(MotorControl.Motor.Gen_Mtr1, motor_ctrl.String_To_Current(current));
                 }
                 public void Mtr_Set_Gen1_HomeRange(string range)
                 {
@@ -3764,13 +3752,11 @@ namespace LaserGUI817.ControlClasses
                 }
                 public void Mtr_Set_Gen2_Microstep(int step)
                 {
-                    MotorControl.MicroStep horse = motor_ctrl.String_To_Step(step);
-                    motor_ctrl.Set_Microstep(MotorControl.Motor.Gen_Mtr2, horse);
+                    motor_ctrl.Set_Microstep(MotorControl.Motor.Gen_Mtr2, motor_ctrl.String_To_Step(step));
                 }
                 public void Mtr_Set_Gen2_Current(int current)
                 {
-                    MotorControl._Current horse2 = motor_ctrl.String_To_Current(current);
-                    motor_ctrl.Set_Current(MotorControl.Motor.Gen_Mtr2, horse2);
+                    motor_ctrl.Set_Current(MotorControl.Motor.Gen_Mtr2, motor_ctrl.String_To_Current(current));
                 }
                 public void Mtr_Set_Gen2_HomeRange(string range)
                 {
@@ -3884,13 +3870,11 @@ namespace LaserGUI817.ControlClasses
                 }
                 public void Mtr_Set_Gen3_Microstep(int step)
                 {
-                    MotorControl.MicroStep horse = motor_ctrl.String_To_Step(step);
-                    motor_ctrl.Set_Microstep(MotorControl.Motor.Gen_Mtr3, horse);
+                    motor_ctrl.Set_Microstep(MotorControl.Motor.Gen_Mtr3, motor_ctrl.String_To_Step(step));
                 }
                 public void Mtr_Set_Gen3_Current(int current)
                 {
-                    MotorControl._Current horse2 = motor_ctrl.String_To_Current(current);
-                    motor_ctrl.Set_Current(MotorControl.Motor.Gen_Mtr3, horse2);
+                    motor_ctrl.Set_Current(MotorControl.Motor.Gen_Mtr3, motor_ctrl.String_To_Current(current));
                 }
                 public void Mtr_Set_Gen3_HomeRange(string range)
                 {
