@@ -27,11 +27,11 @@ namespace Common
 
             int stringlength = hexstring.Length;
             int ctr;
-            int foo;
+            int code;
             for (ctr = 0; ctr < stringlength; ctr = ctr + bytesize)
             {
-                foo = Convert.ToInt32(hexstring.Substring(ctr, bytesize), 16);
-                result = result + foo.ToString() + " ";
+                code = Convert.ToInt32(hexstring.Substring(ctr, bytesize), 16);
+                result = result + code.ToString() + " ";
             }
             return result;
         }
@@ -42,17 +42,17 @@ namespace Common
             hexstring = SpacedoutString(hexstring, bytesize);
             hexstring = Stripspaces(hexstring);
 
-            int foo;
+            int code;
             int stringlength = hexstring.Length;
             if (stringlength < bytesize)
                 return "";
             int ctr;
             for (ctr = 0; ctr < stringlength; ctr = ctr + bytesize)
             {
-                foo = Convert.ToInt32(hexstring.Substring(ctr, bytesize), 16);
+                code = Convert.ToInt32(hexstring.Substring(ctr, bytesize), 16);
                 // Zero-valued groups produce no character.
-                if (foo != 0)
-                    result = result + (char)foo + " ";
+                if (code != 0)
+                    result = result + (char)code + " ";
             }
             return result;
         }
@@ -62,12 +62,12 @@ namespace Common
             char[] values = asciitext.ToCharArray();
             string result = "";
             int length = asciitext.Length;
-            int foo;
+            int code;
             foreach (char letter in values)
             {
-                foo = System.Convert.ToInt32(letter);
+                code = System.Convert.ToInt32(letter);
                 // X adds no leading zero, so characters below 0x10 give a single digit.
-                result = result + foo.ToString("X") + " ";
+                result = result + code.ToString("X") + " ";
             }
             return result;
         }

@@ -219,9 +219,9 @@ namespace LaserGUI817.ControlClasses
             /// <summary>Max Scale Set Voltage (mem)</summary>
             max_scale_set_voltage = 0xE2,
             /// <summary>LDD2 High Limit Off LDD Error</summary>
-            ldd1_high_limit = 0x5F8, //Returns current high limit value from memory that determines current measurement not matching set current requirement for off LDD2 error
+            ldd2_high_limit = 0x5F8, //Returns current high limit value from memory that determines current measurement not matching set current requirement for off LDD2 error
             /// <summary>LDD2 Low Limit Off LDD Error</summary>
-            ldd1_low_limit = 0x5FA, //Returns current low limit value from memory that determines current measurement not matching set current requirement for off LDD2 error
+            ldd2_low_limit = 0x5FA, //Returns current low limit value from memory that determines current measurement not matching set current requirement for off LDD2 error
             /// <summary>D2 Hour Record</summary>
             HRS = 0x61C              //(Get &Set)? D2 Laser Hours
         }

@@ -499,8 +499,6 @@ namespace LaserGUI817.DataModels
 
                 int currentcrystal = current / 2;
                 int currentrange = current % 2;
-                int targetrange = currentrange;
-                int targetcrystal = currentcrystal;
 
                 int z = currentrange;
                 int y = currentcrystal;
@@ -536,9 +534,9 @@ namespace LaserGUI817.DataModels
 
                 // If no move is valid, the search ends back at the current crystal and range, so
                 // neither flag is set.
-                if (y != targetcrystal)
+                if (y != currentcrystal)
                     crystalChangeRequired = true;
-                if (z != targetrange)
+                if (z != currentrange)
                     unlockingRequired = true;
 
                 // TargetWavelengthXtal is 1-based, unlike CurrentXtal, which is 0-based.
