@@ -1076,16 +1076,16 @@ namespace LaserGUI817.ControlClasses
 
             int loc1 = 3;
 
-            double minwave;
-            if (double.TryParse(wavelength, out minwave) && crystal < MaxCrystals)
+            double midwave;
+            if (double.TryParse(wavelength, out midwave) && crystal < MaxCrystals)
             {
-                if (minwave < 0)
-                    minwave = 0;
-                shgAutoData.Crystals[(int)crystal].MidWavelength = string.Format("{0:0.000}",minwave);
+                if (midwave < 0)
+                    midwave = 0;
+                shgAutoData.Crystals[(int)crystal].MidWavelength = string.Format("{0:0.000}",midwave);
                 crystal += 2;
 
-                int high = (int)minwave;
-                double low = (minwave * 1000) % 1000;
+                int high = (int)midwave;
+                double low = (midwave * 1000) % 1000;
 
                 pwr_controls.Power_Set_PA_Table("" + high, crystal, loc);
                 pwr_controls.Power_Set_PA_Table("" + low, crystal, loc1);
@@ -1106,16 +1106,16 @@ namespace LaserGUI817.ControlClasses
 
             int loc1 = 5;
 
-            double minwave;
-            if (double.TryParse(wavelength, out minwave) && crystal < MaxCrystals)
+            double maxwave;
+            if (double.TryParse(wavelength, out maxwave) && crystal < MaxCrystals)
             {
-                if (minwave < 0)
-                    minwave = 0;
-                shgAutoData.Crystals[(int)crystal].MaxWavelength = string.Format("{0:0.000}",minwave);
+                if (maxwave < 0)
+                    maxwave = 0;
+                shgAutoData.Crystals[(int)crystal].MaxWavelength = string.Format("{0:0.000}",maxwave);
                 crystal += 2;
 
-                int high = (int)minwave;
-                double low = (minwave * 1000) % 1000;
+                int high = (int)maxwave;
+                double low = (maxwave * 1000) % 1000;
 
                 pwr_controls.Power_Set_PA_Table("" + high, crystal, loc);
                 pwr_controls.Power_Set_PA_Table("" + low, crystal, loc1);
@@ -1136,16 +1136,16 @@ namespace LaserGUI817.ControlClasses
 
             int loc1 = 7;
 
-            double minwave;
-            if (double.TryParse(wavelength, out minwave) && crystal < MaxCrystals)
+            double homeawave;
+            if (double.TryParse(wavelength, out homeawave) && crystal < MaxCrystals)
             {
-                if (minwave < 0)
-                    minwave = 0;
-                shgAutoData.Crystals[(int)crystal].HomeAWavelength = string.Format("{0:0.000}",minwave);
+                if (homeawave < 0)
+                    homeawave = 0;
+                shgAutoData.Crystals[(int)crystal].HomeAWavelength = string.Format("{0:0.000}",homeawave);
                 crystal += 2;
 
-                int high = (int)minwave;
-                double low = (minwave * 1000) % 1000;
+                int high = (int)homeawave;
+                double low = (homeawave * 1000) % 1000;
 
                 pwr_controls.Power_Set_PA_Table("" + high, crystal, loc);
                 pwr_controls.Power_Set_PA_Table("" + low, crystal, loc1);
@@ -1166,16 +1166,16 @@ namespace LaserGUI817.ControlClasses
 
             int loc1 = 9;
 
-            double minwave;
-            if (double.TryParse(wavelength, out minwave) && crystal < MaxCrystals)
+            double homebwave;
+            if (double.TryParse(wavelength, out homebwave) && crystal < MaxCrystals)
             {
-                if (minwave < 0)
-                    minwave = 0;
-                shgAutoData.Crystals[(int)crystal].HomeBWavelength = string.Format("{0:0.000}",minwave);
+                if (homebwave < 0)
+                    homebwave = 0;
+                shgAutoData.Crystals[(int)crystal].HomeBWavelength = string.Format("{0:0.000}",homebwave);
                 crystal += 2;
 
-                int high = (int)minwave;
-                double low = (minwave * 1000) % 1000;
+                int high = (int)homebwave;
+                double low = (homebwave * 1000) % 1000;
 
                 pwr_controls.Power_Set_PA_Table("" + high, crystal, loc);
                 pwr_controls.Power_Set_PA_Table("" + low, crystal, loc1);
@@ -1194,16 +1194,16 @@ namespace LaserGUI817.ControlClasses
         {
             int loc = 8;
 
-            double minwave;
-            if (double.TryParse(scale, out minwave) && crystal < MaxCrystals)
+            double scalevalue;
+            if (double.TryParse(scale, out scalevalue) && crystal < MaxCrystals)
             {
-                if (minwave <= 0)
-                    minwave = 0.1;
-                shgAutoData.Crystals[(int)crystal].Scale = string.Format("{0:0.000}",minwave);
+                if (scalevalue <= 0)
+                    scalevalue = 0.1;
+                shgAutoData.Crystals[(int)crystal].Scale = string.Format("{0:0.000}",scalevalue);
                 
 
-                int high = (int)minwave;
-                double low = (minwave * 1000) % 1000;
+                int high = (int)scalevalue;
+                double low = (scalevalue * 1000) % 1000;
 
                 pwr_controls.Power_Set_PA_Table("" + high, loc, crystal);
                 pwr_controls.Power_Set_PA_Table("" + low, loc + 1, crystal);
