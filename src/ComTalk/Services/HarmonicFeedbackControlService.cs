@@ -455,11 +455,11 @@ namespace ComTalk.Services
                 // Move where we are going to check the laser power.
                 if (aboveOriginalTemp)
                 {
-                    peak.CurrentSetTemperature += 0.2m;
+                    peak.CurrentSetTemperature += TemperatureChange;
                 }
                 else
                 {
-                    peak.CurrentSetTemperature -= 0.2m;
+                    peak.CurrentSetTemperature -= TemperatureChange;
                 }
 
                 SetTempeartureAndCheckPeak(peak, crystalType, token);
@@ -603,24 +603,24 @@ namespace ComTalk.Services
                     // only when the set point equals finalTemp exactly, so the gap must be a
                     // multiple of 0.1. For example, 25.0 to 25.5 goes 25.2, 25.4, 25.5. A gap like
                     // 0.05 would step past the target and never stop.
-                    if (finalTemp - currentSetPoint >= .2m)
+                    if (finalTemp - currentSetPoint >= TemperatureChange)
                     {
-                        currentSetPoint += .2m;
+                        currentSetPoint += TemperatureChange;
                     }
                     else
                     {
-                        currentSetPoint += .1m;
+                        currentSetPoint += MinorTemperatureChange;
                     }
                 }
                 else
                 {
-                    if (currentSetPoint - finalTemp >= .2m)
+                    if (currentSetPoint - finalTemp >= TemperatureChange)
                     {
-                        currentSetPoint -= .2m;
+                        currentSetPoint -= TemperatureChange;
                     }
                     else
                     {
-                        currentSetPoint -= .1m;
+                        currentSetPoint -= MinorTemperatureChange;
                     }
                 }
 

@@ -145,7 +145,7 @@ namespace LaserGUI817.ControlClasses
             string sum = temp2 + data1 + data2 + data3 + data4;
              // The frame is the ID, the 5E command, the one-byte entry number, then F, O, D, P and
              // E in the order that Update parses them.
-             Com_Utility.SendRequest("01"+set_entry_burst_table + temp1 + sum, 
+             Com_Utility.SendRequest(ID + set_entry_burst_table + temp1 + sum, 
                 Com_Utility.MODE.Write, 1);
        
         }

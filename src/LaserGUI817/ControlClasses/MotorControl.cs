@@ -88,7 +88,6 @@ namespace LaserGUI817.ControlClasses
         private const Com_Utility.ID ID = Com_Utility.ID.MOTOR;
         /// <summary>
         /// Prefix put before every raw memory address in MemoryRead and MemoryWrite requests.
-        /// Shutter_Interlock and Get_ShutterInterlock write the same value as a literal.
         /// </summary>
         private const string _ID = "10";
 
@@ -1958,13 +1957,13 @@ namespace LaserGUI817.ControlClasses
                     break;
             }
             string data = Com_Utility.BoolToHex(this.General_Data.ShutterData, Com_Utility.DATA_SIZE.Word);
-            Com_Utility.SendRequest("10" + _shutter_interlock + data, Com_Utility.MODE.MemoryWrite, 1);
+            Com_Utility.SendRequest(_ID + _shutter_interlock + data, Com_Utility.MODE.MemoryWrite, 1);
 
         }
 
         public void Get_ShutterInterlock()
         {
-            Com_Utility.SendRequest("10" + _shutter_interlock, Com_Utility.MODE.MemoryRead, 1);
+            Com_Utility.SendRequest(_ID + _shutter_interlock, Com_Utility.MODE.MemoryRead, 1);
 
         }
 
@@ -2010,7 +2009,7 @@ namespace LaserGUI817.ControlClasses
                     break;
             } //end switch
             string data = Com_Utility.BoolToHex(this.General_Data.ShutterData, Com_Utility.DATA_SIZE.Word);
-            Com_Utility.SendRequest("10" + _shutter_interlock + data, Com_Utility.MODE.MemoryWrite, 1);
+            Com_Utility.SendRequest(_ID + _shutter_interlock + data, Com_Utility.MODE.MemoryWrite, 1);
 
         }
         #endregion

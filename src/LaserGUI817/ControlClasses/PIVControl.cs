@@ -10,9 +10,6 @@ namespace LaserGUI817.ControlClasses
     /// </summary>
     public class PIVControl
     {
-        /// <summary>
-        /// The scaling formula methods write the literal "05", which equals this ID.
-        /// </summary>
         private const string ID = "05";
 
         /// <summary>
@@ -273,7 +270,7 @@ namespace LaserGUI817.ControlClasses
                                                 ControlClasses.Com_Utility.DIR.To_Port,
                                                 ControlClasses.Com_Utility.DATA_SIZE.Word
                                                 );
-            Com_Utility.SendRequest("05" + pivScaling_Offset + data1,
+            Com_Utility.SendRequest(ID + pivScaling_Offset + data1,
                                     Com_Utility.MODE.MemoryWrite,
                                     1);
         }
@@ -283,7 +280,7 @@ namespace LaserGUI817.ControlClasses
         /// </summary>
         public void Get_Formula_Offset()
         {
-            Com_Utility.SendRequest("05" + pivScaling_Offset,
+            Com_Utility.SendRequest(ID + pivScaling_Offset,
                                     Com_Utility.MODE.MemoryRead,
                                     1);
         }
@@ -300,7 +297,7 @@ namespace LaserGUI817.ControlClasses
                                                 ControlClasses.Com_Utility.DIR.To_Port,
                                                 ControlClasses.Com_Utility.DATA_SIZE.Word
                                                 );
-            Com_Utility.SendRequest("05" + pivScaling_A + data1,
+            Com_Utility.SendRequest(ID + pivScaling_A + data1,
                                     Com_Utility.MODE.MemoryWrite,
                                     1);
         }
@@ -310,7 +307,7 @@ namespace LaserGUI817.ControlClasses
         /// </summary>
         public void Get_Formula_A()
         {
-            Com_Utility.SendRequest("05" + pivScaling_A,
+            Com_Utility.SendRequest(ID + pivScaling_A,
                                     Com_Utility.MODE.MemoryRead,
                                     1);
         }
@@ -327,7 +324,7 @@ namespace LaserGUI817.ControlClasses
                                                 ControlClasses.Com_Utility.DIR.To_Port,
                                                 ControlClasses.Com_Utility.DATA_SIZE.Word
                                                 );
-            Com_Utility.SendRequest("05" + pivScaling_B + data1,
+            Com_Utility.SendRequest(ID + pivScaling_B + data1,
                                     Com_Utility.MODE.MemoryWrite,
                                     1);
         }
@@ -337,7 +334,7 @@ namespace LaserGUI817.ControlClasses
         /// </summary>
         public void Get_Formula_B()
         {
-            Com_Utility.SendRequest("05" + pivScaling_B,
+            Com_Utility.SendRequest(ID + pivScaling_B,
                                     Com_Utility.MODE.MemoryRead,
                                     1);
         }
@@ -354,7 +351,7 @@ namespace LaserGUI817.ControlClasses
                                                 ControlClasses.Com_Utility.DIR.To_Port,
                                                 ControlClasses.Com_Utility.DATA_SIZE.Word
                                                 );
-            Com_Utility.SendRequest("05" + pivScaling_C + data1,
+            Com_Utility.SendRequest(ID + pivScaling_C + data1,
                                     Com_Utility.MODE.MemoryWrite,
                                     1);
         }
@@ -364,7 +361,7 @@ namespace LaserGUI817.ControlClasses
         /// </summary>
         public void Get_Formula_C()
         {
-            Com_Utility.SendRequest("05" + pivScaling_C,
+            Com_Utility.SendRequest(ID + pivScaling_C,
                                     Com_Utility.MODE.MemoryRead,
                                     1);
         }
