@@ -75,9 +75,7 @@ namespace ComTalk
 		public static string[] InfoLines()
 		{
 			// Returns the shared array itself, so a caller's edits change what later callers see.
-			string[] LinestoReturn = infolines;
-
-			return LinestoReturn;
+			return infolines;
 		}
 
 		// Private Methods (7) 

@@ -262,7 +262,7 @@ namespace ComTalk
                     FPStableGrid.SelectAllCells();
                     FPStableGrid.ClipboardCopyMode = DataGridClipboardCopyMode.IncludeHeader;
                     ApplicationCommands.Copy.Execute(null, FPStableGrid);
-                    String resultat = (string)System.Windows.Clipboard.GetText(TextDataFormat.CommaSeparatedValue);
+                    String resultat = System.Windows.Clipboard.GetText(TextDataFormat.CommaSeparatedValue);
                     Com_Utility.SaveCSV(resultat, SaveFileDialog.FileName);
 
                     FPStableGrid.UnselectAllCells();

@@ -197,7 +197,7 @@ namespace ComTalk
                 PIVDataGrid.SelectAllCells();
                 PIVDataGrid.ClipboardCopyMode = DataGridClipboardCopyMode.IncludeHeader;
                 ApplicationCommands.Copy.Execute(null, PIVDataGrid);
-                String result = (string)System.Windows.Clipboard.GetText(System.Windows.TextDataFormat.CommaSeparatedValue);
+                String result = System.Windows.Clipboard.GetText(System.Windows.TextDataFormat.CommaSeparatedValue);
                 Com_Utility.SaveCSV(result, save_file_dialog.FileName);
                 PIVDataGrid.UnselectAllCells();
                 System.Windows.Clipboard.Clear();

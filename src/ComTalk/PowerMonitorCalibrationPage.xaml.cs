@@ -65,7 +65,7 @@ namespace ComTalk
                 new_col.Binding = new Binding("_" + i.ToString());        // name is the bind to property of class we are using for our source
                 if (i < 4)
                 {
-                    new_col.Header = "PM#" + (int)(1 + i);
+                    new_col.Header = "PM#" + (1 + i);
                 }
                 else if (i == 4)
                 {

@@ -752,8 +752,7 @@ namespace ComTalk
                 output = 2800;
             }
             // The cast truncates toward zero, so 130.9 becomes "130", not "131".
-            string outputStr = ((int)output).ToString();
-            return outputStr;
+            return ((int)output).ToString();
         }
         #endregion formula
 

@@ -24,8 +24,7 @@ namespace Common
 		
 		public CollectedValue MakeCopy()
 		{
-			CollectedValue newvalue = new CollectedValue(commandcode, responsecode, wordlocation, bytesize, scalefactor);
-			return newvalue;
+			return new CollectedValue(commandcode, responsecode, wordlocation, bytesize, scalefactor);
 		}
 		
 		/// <summary>

@@ -247,9 +247,8 @@ namespace Common
 			}
             if (!flag)
             {
-                string objname = name;
                 // An unknown name shows a message box and reads as false.
-                MessageBox.Show("error"+objname + "  not found in statusword");
+                MessageBox.Show("error"+name + "  not found in statusword");
 
             }
             return (bool_check == '1') ? true : false;
@@ -275,14 +274,12 @@ namespace Common
             {
                 if (_statuslist[i].name == name)
                 {
-                    int loc = this._statuslist[i].location;
-                    return loc;
+                    return this._statuslist[i].location;
                 }
             }
-            string objname = name;
             // An unknown name shows a message box and returns -1, which the name-based SetBit
             // treats as no change.
-            MessageBox.Show("error"+objname + "  not found in statusword");
+            MessageBox.Show("error"+name + "  not found in statusword");
             return -1;
 
         }

@@ -22,14 +22,12 @@ namespace ComTalk.Common
 
         public static string GetPropertyName(this Expression expression)
         {
-            PropertyInfo val = (PropertyInfo)Caliburn.Micro.ExpressionExtensions.GetMemberInfo(expression);
-            return val.Name;
+            return Caliburn.Micro.ExpressionExtensions.GetMemberInfo(expression).Name;
         }
 
         public static string GetPropertyName<T, TResult>(this T obj, Expression<Func<T, TResult>> expression) where T : class
         {
-            string val = Caliburn.Micro.ExpressionExtensions.GetMemberInfo(expression).Name;
-            return val;
+            return Caliburn.Micro.ExpressionExtensions.GetMemberInfo(expression).Name;
         }
 
         public static TResult GetPropertyValue<T, TResult>(this T obj, Expression<Func<T, TResult>> expression) where T : class
