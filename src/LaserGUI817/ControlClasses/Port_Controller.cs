@@ -154,7 +154,7 @@ namespace LaserGUI817.ControlClasses
                             // The first eight characters are local bookkeeping: the attempt count,
                             // the type digit and the six-character routing prefix. Only the rest
                             // is sent to the driver.
-                            reply = serial_comm.SendCommand_Type_2(command.Substring(8)); // send command and await feedback
+                            reply = serial_comm.SendCommand_Type_2(command.Substring(bytes_padded)); // send command and await feedback
 
                             Thread.Sleep(20);
                         }
@@ -250,7 +250,7 @@ namespace LaserGUI817.ControlClasses
                         case "00": // No Error
                             {
 
-                                gui_face.cmd_feedback.Reply_Information = "Command confirm: " + cmd_pair[0].Substring(8);
+                                gui_face.cmd_feedback.Reply_Information = "Command confirm: " + cmd_pair[0].Substring(bytes_padded);
 
                                 if (string.Compare(cmd_pair[0].Substring(8, 4), "0442") == 0) // P Initialize  = Temeprature Board Connected
                                     gui_face.TEMP_Functions.Temp_Data.Has_Temperature_Board = true;
@@ -270,7 +270,7 @@ namespace LaserGUI817.ControlClasses
                         case "02": // Maximum number of words in a partial write attep tempted
                             {
 
-                                gui_face.cmd_feedback.Reply_Information = "Max number of words exceeded: " + cmd_pair[0].Substring(8);
+                                gui_face.cmd_feedback.Reply_Information = "Max number of words exceeded: " + cmd_pair[0].Substring(bytes_padded);
                                 break;
                             }
                         case "03": // Partial Read Invalid
@@ -281,7 +281,7 @@ namespace LaserGUI817.ControlClasses
                                 if (cmd_pair[0].Substring(1, 1) == "2" ||
 									cmd_pair[0].Substring(1, 1) == "5")
                                 {
-                                    gui_face.cmd_feedback.Reply_Information = "Invalid Length: " + cmd_pair[0].Substring(8);
+                                    gui_face.cmd_feedback.Reply_Information = "Invalid Length: " + cmd_pair[0].Substring(bytes_padded);
                                     break;
                                 }
                                 else
@@ -292,23 +292,23 @@ namespace LaserGUI817.ControlClasses
                             }
                         case "04": // Invaled Command
                             {
-                                gui_face.cmd_feedback.Reply_Information = "Invalid command: " + cmd_pair[0].Substring(8);
+                                gui_face.cmd_feedback.Reply_Information = "Invalid command: " + cmd_pair[0].Substring(bytes_padded);
 
                                 // this used to disable the FPGA board for use on old diver
-                                if (string.Compare(cmd_pair[0].Substring(8), "00430043") == 0) // FPGA Command 
+                                if (string.Compare(cmd_pair[0].Substring(bytes_padded), "00430043") == 0) // FPGA Command 
                                     gui_face.BURST_Funtions.Burst_Data.RGH_Has_Timing_Board = gui_face.TEMP_Functions.Temp_Data.Has_Temperature_Board = false;
                                 break;
                             }
                         case "05": // Invaled Data
                             {
-                                gui_face.cmd_feedback.Reply_Information = "Invalid data value[Out of range]: " + cmd_pair[0].Substring(8);
+                                gui_face.cmd_feedback.Reply_Information = "Invalid data value[Out of range]: " + cmd_pair[0].Substring(bytes_padded);
                                
                                 break;
                             }
                         case "06": //Driver Busy
                             {
                                 lock (queueLock) resendQ.Enqueue(cmd_pair[0]); // retransmit the command
-                                gui_face.cmd_feedback.Reply_Information = "Motor driver is busy: " + cmd_pair[0].Substring(8);
+                                gui_face.cmd_feedback.Reply_Information = "Motor driver is busy: " + cmd_pair[0].Substring(bytes_padded);
                                 break;
                             }
                         case "07": // Drive powered on
@@ -458,10 +458,10 @@ namespace LaserGUI817.ControlClasses
             {
                 if (data.Substring(2, 2) == "13") // raw data should not be check sumd
                 {
-                    gui_face.UpdateRawCmd("Command failed to send after 3 attempts: " + data.Substring(8));
+                    gui_face.UpdateRawCmd("Command failed to send after 3 attempts: " + data.Substring(bytes_padded));
                 }
                 else
-                    gui_face.cmd_feedback.Reply_Information = "Command failed: " + data.Substring(8);
+                    gui_face.cmd_feedback.Reply_Information = "Command failed: " + data.Substring(bytes_padded);
                 failed = true;
                 gui_face.SYS_Functions.SYS_DATA.Connection_String_Status = "FAILED";
             }
