@@ -245,9 +245,12 @@ namespace ComTalk.Tests
         [InlineData("0008", "0188")]
         [InlineData("0209012C0000", "01FF")]
         [InlineData("027F04000400", "04FF")]
+        [InlineData("001F", "019F")]
         public void TheExpectedResponseFollowsTheCommandTable(string command, string expected)
         {
+            int size = new CommandList.Commands().CommandList.Count;
             Assert.Equal(expected, CommandList.Commands.ExpectedResponse(command));
+            Assert.Equal(size, new CommandList.Commands().CommandList.Count);   // one table, however many lookups
         }
     }
 }

@@ -66,6 +66,9 @@ namespace CommandList
         {
             ComStruct cs;
             int totalCommandCount = 0;
+            // The shared list is filled once; later calls only return its count.
+            if (CL.Count > 0)
+                return CL.Count;
 
 
             #region Command Structs...
@@ -157,7 +160,7 @@ namespace CommandList
             cs = new ComStruct("SetExtSyncThreshold", "1E");
             CL.Add(cs);
             totalCommandCount++;
-            cs = new ComStruct("GetExtSyncThreshold", "1F", "018F");
+            cs = new ComStruct("GetExtSyncThreshold", "1F", "019F");
             CL.Add(cs);
             totalCommandCount++;
             cs = new ComStruct("SetDiodeMode", "20");
@@ -372,9 +375,8 @@ namespace CommandList
 
 
         /// <summary>
-        /// AssignCommands appends another full set to the shared static list on every call. The
-        /// loop scans only the first count entries, which are the first set ever added. An unknown
-        /// name returns "".
+        /// AssignCommands fills the shared static list on the first call only. An unknown name
+        /// returns "".
         /// </summary>
         public static String CommandString(String commandtext)
         {
