@@ -107,10 +107,6 @@ namespace ComTalk {
             this.PolaritySelectionDataGrid.Items.Refresh();
             this.MenuOptionsDataGrid.Items.Refresh();
 
-            // TemporaryKey is cleared here after every refresh, so the GUI grid stays visible only
-            // through FactoryMode until the next handler calls KeySet.
-            this.KeyReset();
-
             //Visibility control
             this.LaserSelectGrid.Visibility = DataLister.SuperUserMode == true
                                                   ? Visibility.Visible
@@ -126,6 +122,10 @@ namespace ComTalk {
             this.WavelengthGrid.Visibility = this.lasertypeselected == true
                                                  ? Visibility.Visible
                                                  : Visibility.Collapsed;
+
+            // TemporaryKey is cleared once the grid's visibility has read it, so a later refresh
+            // shows the GUI grid only through FactoryMode until the next handler calls KeySet.
+            this.KeyReset();
         }
 
         /// <summary>
