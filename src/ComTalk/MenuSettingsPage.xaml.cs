@@ -230,11 +230,14 @@ namespace ComTalk
         }
 
         /// <summary>
-        /// Choosing any other diode option unchecks DP, and that also clears DP in the pulse menu.
+        /// Choosing any other diode option unchecks DP, and that also clears DP in the pulse menu:
+        /// its button and its status word, so Set sends no option that is not shown. The new
+        /// option's Checked handler runs after this and sets its own word.
         /// </summary>
         private void PP_dmRadioButton_Unchecked(object sender, RoutedEventArgs e)
         {
             DP_pmRadioButton.IsChecked = false;
+            DataLister.PulseMenuStatusWord.Setword("0000");
         }
 
         /// <summary>
@@ -243,6 +246,7 @@ namespace ComTalk
         private void DP_pmRadioButton_Unchecked(object sender, RoutedEventArgs e)
         {
             PP_dmRadioButton.IsChecked = false;
+            DataLister.DiodeMenuStatusWord.Setword("0000");
         }
 
         // front panel menu errors events
