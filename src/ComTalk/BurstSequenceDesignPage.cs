@@ -645,17 +645,17 @@ namespace ComTalk
                                                         burst_control.Burst_Data[i, 2], burst_control.Burst_Data[i, 3], burst_control.Burst_Data[i, 4]);
             }
             // The stretch adds the gap between the BRF period and the minimum period, in ms, to
-            // column 2 of the last row. For example, a period of 0.1 s, a minimum of 0.017 s and a
-            // stored value of 5 give 83 + 5 = 88. The cast to ushort drops the fraction.
+            // column 2 of the last row as sent. For example, a period of 0.1 s, a minimum of 0.017 s
+            // and a stored value of 5 give 83 + 5 = 88. The cast to ushort drops the fraction. The
+            // table keeps the stored value, so the next start stretches it afresh.
             ushort.TryParse(burst_control.Burst_Data[lastentry, 2], out v3);
 
             double delayVal = ((burst_control.Burst_Data.Brf_Period - burst_control.Burst_Data.Brf_Minimum_Period) * 1000 + v3);
             v3 = (ushort)delayVal;
             burst_control.Burst_Data.Last_Table_Entry = lastentry;
-            burst_control.Burst_Data[lastentry, 2] = v3.ToString();
             
             burst_control.Burst_Set_Entry_For_Table(lastentry.ToString(), burst_control.Burst_Data[lastentry, 0], burst_control.Burst_Data[lastentry, 1],
-                                                        burst_control.Burst_Data[lastentry, 2], burst_control.Burst_Data[lastentry, 3], burst_control.Burst_Data[lastentry, 4]);
+                                                        v3.ToString(), burst_control.Burst_Data[lastentry, 3], burst_control.Burst_Data[lastentry, 4]);
             // Slots after the last sent row, up to 20, are cleared so no earlier entries remain.
             for (i = lastentry + 1; i < 20; i++)
             {

@@ -1262,10 +1262,10 @@ namespace ComTalk
             b.Mode = BindingMode.TwoWay;
             b.Converter = new InverseBoolConverter();
             b.Path = new PropertyPath("STAT38_THERMAL_GATE_Lock");
-            // SetBinding on the same property replaces the earlier binding. After these three
-            // calls, PulseKillGroup's enabled state follows STAT38_FPK_Lock alone, and the
-            // PWR_SW_ON binding set above no longer applies to it.
-            this.PulseKillGroup.SetBinding(Grid.IsEnabledProperty, b);
+            // Each lock disables its own buttons; PulseKillGroup keeps the PWR_SW_ON binding set
+            // above, which disables them all while main power is off.
+            this.ThermalGateONradioButton.SetBinding(RadioButton.IsEnabledProperty, b);
+            this.ThermalGateOFFradioButton.SetBinding(RadioButton.IsEnabledProperty, b);
 
             b = new Binding();
             b.Source = pulse_control.PULSE_DATA;
@@ -1280,7 +1280,7 @@ namespace ComTalk
             b.Mode = BindingMode.TwoWay;
             b.Converter = new InverseBoolConverter();
             b.Path = new PropertyPath("STAT28_FPS_Lock");
-            this.PulseKillGroup.SetBinding(Grid.IsEnabledProperty, b);
+            this.DigitalFPSONradioButton.SetBinding(RadioButton.IsEnabledProperty, b);
 
             b = new Binding();
             b.Source = pulse_control.PULSE_DATA;
@@ -1295,7 +1295,8 @@ namespace ComTalk
             b.Mode = BindingMode.TwoWay;
             b.Converter = new InverseBoolConverter();
             b.Path = new PropertyPath("STAT38_FPK_Lock");
-            this.PulseKillGroup.SetBinding(Grid.IsEnabledProperty, b);
+            this.FPKONradioButton.SetBinding(RadioButton.IsEnabledProperty, b);
+            this.FPKOFFradioButton.SetBinding(RadioButton.IsEnabledProperty, b);
 
             b = new Binding();
             b.Source = burst_control.Burst_Data;
@@ -1503,23 +1504,29 @@ namespace ComTalk
             }
         }
 
+        /// <summary>
+        /// The labels and the text box's binding follow the mode however the button was checked:
+        /// by a click, or through the Single_Burst_Mode binding at load or within delaytimer's
+        /// 500 ms, when init is false.
+        /// </summary>
         private void single_RadBtn_Checked(object sender, RoutedEventArgs e)
         {
+            brf_Lbl.Visibility = Visibility.Hidden;
+            hz_Lbl.Visibility = Visibility.Hidden;
+            pulsePerburst_Lbl.Visibility = Visibility.Visible;
+
+            Binding b = new Binding();
+            b.Source = burst_control.Burst_Data;
+            b.Path = new PropertyPath("No_Pulse_Per_Burst");
+            b.Mode = BindingMode.TwoWay;
+            this.pulsePerBurstTextBox.SetBinding(TextBox.TextProperty, b);
+
             if (this.init)
             {
                 this.init = false;
 
-                brf_Lbl.Visibility = Visibility.Hidden;
-                hz_Lbl.Visibility = Visibility.Hidden;
-                pulsePerburst_Lbl.Visibility = Visibility.Visible;
                 this.burst_control.Burst_Data.Single_Burst_Mode = true;
                 this.BurstButton.Content = "Fire Burst";
-
-                Binding b = new Binding();
-                b.Source = burst_control.Burst_Data;
-                b.Path = new PropertyPath("No_Pulse_Per_Burst");
-                b.Mode = BindingMode.TwoWay;
-                this.pulsePerBurstTextBox.SetBinding(TextBox.TextProperty, b);
 
                 this.delaytimer.Start();
             }
@@ -1527,13 +1534,22 @@ namespace ComTalk
 
         private void cont_RadBtn_Checked(object sender, RoutedEventArgs e)
         {
+            brf_Lbl.Visibility = Visibility.Visible;
+            hz_Lbl.Visibility = Visibility.Visible;
+            pulsePerburst_Lbl.Visibility = Visibility.Hidden;
+
+            // The shared text box is rebound here so it edits BRF in continuous mode; single
+            // mode binds it to pulses per burst instead.
+            Binding b = new Binding();
+            b.Source = burst_control.Burst_Data;
+            b.Path = new PropertyPath("Brf_Freq");
+            b.Mode = BindingMode.TwoWay;
+            this.pulsePerBurstTextBox.SetBinding(TextBox.TextProperty, b);
+
             if (this.init)
             {
                 this.init = false;
 
-                brf_Lbl.Visibility = Visibility.Visible;
-                hz_Lbl.Visibility = Visibility.Visible;
-                pulsePerburst_Lbl.Visibility = Visibility.Hidden;
                 this.burst_control.Burst_Data.Single_Burst_Mode = false;
                 this.BurstButton.Content = "Start Burst";
                 ushort brf;
@@ -1546,14 +1562,6 @@ namespace ComTalk
                 calcBrfMax(out period, out lasttable_entry);
                 this.burst_control.Burst_Data.Brf_Minimum_Period = period;
                 this.burst_control.Burst_Data.Last_Table_Entry = lasttable_entry;
-
-                // The shared text box is rebound here so it edits BRF in continuous mode; single
-                // mode binds it to pulses per burst instead.
-                Binding b = new Binding();
-                b.Source = burst_control.Burst_Data;
-                b.Path = new PropertyPath("Brf_Freq");
-                b.Mode = BindingMode.TwoWay;
-                this.pulsePerBurstTextBox.SetBinding(TextBox.TextProperty, b);
 
                 this.delaytimer.Start();
             }
@@ -1705,19 +1713,19 @@ namespace ComTalk
             // row 0.
             ushort.TryParse(burst_control.Burst_Data[nonzeroentry, 2], out PreIncPulseDelay);
 
-            // Pads the last used row with the slack between the requested burst period and the
-            // minimum period. Example: Brf_Period 0.100 s, Brf_Minimum_Period 0.017 s and column 2
-            // of 5 give (0.083 * 1000) + 5 = 88 ms. The cast to ushort drops any fraction.
+            // Pads the last used row, as sent, with the slack between the requested burst period
+            // and the minimum period. Example: Brf_Period 0.100 s, Brf_Minimum_Period 0.017 s and
+            // column 2 of 5 give (0.083 * 1000) + 5 = 88 ms. The cast to ushort drops any fraction.
+            // The table keeps the entered value, so the next start pads it afresh.
             double xx = (burst_control.Burst_Data.Brf_Period - burst_control.Burst_Data.Brf_Minimum_Period) * 1000 + PreIncPulseDelay;
             PreIncPulseDelay = (ushort)xx;
             burst_control.Burst_Data.Last_Table_Entry = nonzeroentry;
-            burst_control.Burst_Data[nonzeroentry, 2] = PreIncPulseDelay + "";
 
             burst_control.Burst_Set_Entry_For_Table(
                     nonzeroentry + "",
                     burst_control.Burst_Data[nonzeroentry, 0],  // repetition rate
                     burst_control.Burst_Data[nonzeroentry, 1],  // pulse energy level
-                    burst_control.Burst_Data[nonzeroentry, 2],  // frequency multiplication level
+                    PreIncPulseDelay + "",  // frequency multiplication level
                     burst_control.Burst_Data[nonzeroentry, 3],  // repetition rate pulse delay
                     burst_control.Burst_Data[nonzeroentry, 4]);  // energy pump level
 
