@@ -188,10 +188,19 @@ namespace ComTalk.Tests
         {
             var rows = new[] { "," + string.Join(",", Enumerable.Range(1, 10).Select(c => c + "%")) }
                 .Concat(Enumerable.Range(0, 10).Select(r => r + "%," + string.Join(",", Enumerable.Range(0, 10).Select(c => (r * 10 + c).ToString()))));
-            CTRL.PIV_FUNCTIONS.PIV_Load_Energy_Ratio_Table(File("t.piv.csv", rows));
-            Assert.Equal("0", CTRL.PIV_FUNCTIONS.PIV_DATA[0, 0]);
-            Assert.Equal("37", CTRL.PIV_FUNCTIONS.PIV_DATA[3, 7]);
-            Assert.Equal("99", CTRL.PIV_FUNCTIONS.PIV_DATA[9, 9]);
+            var piv = CTRL.PIV_FUNCTIONS;
+            piv.PIV_DATA[9, 9] = null;   // (9,9) is not in the device table: a table read from the board leaves it empty
+            piv.PIV_Load_Energy_Ratio_Table(File("t.piv.csv", rows));
+            Assert.Equal("0", piv.PIV_DATA[0, 0]);
+            Assert.Equal("37", piv.PIV_DATA[3, 7]);
+            Assert.Equal("98", piv.PIV_DATA[9, 8]);
+
+            // A table saved to a file loads back from it.
+            string saved = Path.Combine(line.Dir, "saved.piv.csv");
+            piv.PIV_Save_Energy_Ratio_Table(saved);
+            piv.PIV_DATA[3, 7] = "5";
+            piv.PIV_Load_Energy_Ratio_Table(saved);
+            Assert.Equal("37", piv.PIV_DATA[3, 7]);
         }
 
         [Fact]

@@ -476,7 +476,7 @@ namespace LaserGUI817.ControlClasses
         {
             // An empty file returns with the table unchanged. Otherwise the file must have 11
             // rows, and the first row must have 11 cells: a header row, a header column, and a 10
-            // by 10 grid of values.
+            // by 10 grid of values. Cell (9,9) is not in the device table and is not read.
             List<string[]> rows = new List<string[]>();
             ControlClasses.Com_Utility.ParseCSV(rows, file);
 
@@ -488,7 +488,7 @@ namespace LaserGUI817.ControlClasses
 
             for (int i = 0; i < 10; i++)
             {
-                for (int j = 0; j < 10; j++)
+                for (int j = 0; j < 10 && (i < 9 || j < 9); j++)
                 {
                     try
                     {
@@ -515,28 +515,25 @@ namespace LaserGUI817.ControlClasses
         /// <param name="file">the file path to be stored</param>
         public void Save_Ratio_Table_File(string file)
         {
-            // The file is written as a two-column list of Entry and Value, not as the 11 by 11
-            // grid that Load_Ratio_Table_File checks for.
+            // The file is written as the 11 by 11 grid that Load_Ratio_Table_File reads, as
+            // PIVCalibrationPage shows it: a header row of 1% to 10%, then each row's name and its
+            // ten values.
             List<string[]> rows = new List<string[]>();
-            string[] headers = new string[2];
-            headers[0] = "Entry";
-            headers[1] = "Value";
+            string[] headers = new string[11];
+            headers[0] = "";
+            for (int j = 0; j < 10; j++)
+                headers[j + 1] = (j + 1) + "%";
             rows.Add(headers);
-            int k = 1;
             for (int i = 0; i < 10; i++)
             {
+                string[] entry = new string[11];
+                entry[0] = piv_data.PIV_Table[i].RowName;
                 for (int j = 0; j < 10; j++)
                 {
-                    string[] entry = new string[2];
-                    entry[0] = k.ToString();
-                    entry[1] = piv_data[i, j];
-                    rows.Add(entry);
-                    k++;
+                    entry[j + 1] = piv_data[i, j];
                 }
+                rows.Add(entry);
             }
-            // Removing the last row drops cell (9,9), leaving entries 1 to 99 to match the device
-            // table.
-            rows.RemoveAt(rows.Count - 1);
 
             ControlClasses.Com_Utility.SaveCSV(rows, file);
         }
