@@ -330,9 +330,10 @@ namespace DataCollector
         public void Read(Common.StoredValue value)
         {
             string _returncmd = ReadFromMemory(Convert.ToInt32(value.location(), 16), 0, value.bytesize(), 1);
-            // Drops the first four characters of the reply and stores the rest; a reply shorter
-            // than four characters makes Substring throw.
-            value.Set(_returncmd.Substring(4, (_returncmd.Length - 4)));
+            // Drops the first four characters of the reply and stores the rest. A failed read
+            // (an empty reply, the link marked down) leaves the value as it was.
+            if (_returncmd.Length >= 4)
+                value.Set(_returncmd.Substring(4, (_returncmd.Length - 4)));
         }
 
         /// <summary>
