@@ -75,6 +75,7 @@ namespace ComTalk.Tests
                 Assert.Equal(4, rows.Count);
                 Assert.All(rows, r => Assert.EndsWith(", 25, 30, 35, 10.25, 6, ", r));
                 Assert.Equal(new[] { 10.25, 10.25, 10.25, 10.25 }, Logger.PM_LS_Stat.LogInformation.Select(p => p.Value));
+                Assert.True(Logger.PM_LS_Stat.IsLoggingInfo);   // the flag is on the run's own stats
                 Assert.Equal(new[] { 35.0, 35, 0 }, new[] { Logger.Temp_QSW_Stat.Mean, Logger.Temp_QSW_Stat.Max, Logger.Temp_QSW_Stat.Std_D });
             }
             finally

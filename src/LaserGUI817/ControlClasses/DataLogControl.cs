@@ -238,16 +238,6 @@ namespace LaserGUI817.ControlClasses
             this.streamwrite.WriteLine("Logging Started: {0}", DateTime.Now);
             this.writeoutstring.Clear().Append("Time, ");
 
-            this.D1_Stat.IsLoggingInfo = this.D2_Stat.IsLoggingInfo = this.LogDiode;
-            this.Prf_Stat.IsLoggingInfo = this.LogPulse;
-            this.Temp_THG_Stat.IsLoggingInfo = this.Temp_SHG_Stat.IsLoggingInfo = this.Temp_FHG_Stat.IsLoggingInfo = LogTemp;
-
-            this.PM_D1_Stat.IsLoggingInfo = this.LogPower_D1;
-            this.PM_D2_Stat.IsLoggingInfo = this.LogPower_D2;
-            this.PM_D3_Stat.IsLoggingInfo = this.LogPower_D3;
-            this.PM_D4_Stat.IsLoggingInfo = this.LogPower_D4;
-            this.PM_LS_Stat.IsLoggingInfo = this.LogPower_LS;
-            this.PM_SHG_Stat.IsLoggingInfo = this.LogPower_SHG;
             if (this.LogDiode)
             {
                 this.writeoutstring.Append("D1, ");
@@ -318,6 +308,17 @@ namespace LaserGUI817.ControlClasses
                 this.writeoutstring.Append("Flow Rate");
                 this.flowrate_stats = new StatData("Flow Rate", "L/Min");
             }
+            // The flags go on the stats objects made above, the ones this run fills.
+            this.D1_Stat.IsLoggingInfo = this.D2_Stat.IsLoggingInfo = this.LogDiode;
+            this.Prf_Stat.IsLoggingInfo = this.LogPulse;
+            this.Temp_THG_Stat.IsLoggingInfo = this.Temp_SHG_Stat.IsLoggingInfo = this.Temp_FHG_Stat.IsLoggingInfo = LogTemp;
+
+            this.PM_D1_Stat.IsLoggingInfo = this.LogPower_D1;
+            this.PM_D2_Stat.IsLoggingInfo = this.LogPower_D2;
+            this.PM_D3_Stat.IsLoggingInfo = this.LogPower_D3;
+            this.PM_D4_Stat.IsLoggingInfo = this.LogPower_D4;
+            this.PM_LS_Stat.IsLoggingInfo = this.LogPower_LS;
+            this.PM_SHG_Stat.IsLoggingInfo = this.LogPower_SHG;
             this.streamwrite.WriteLine(this.writeoutstring.ToString());
             this.logperiodtimer.Start();
             this.LoggingStarted = true;
