@@ -476,7 +476,7 @@ namespace LaserGUI817.ControlClasses
         {
             // An empty file returns with the table unchanged. Otherwise the file must have 11
             // rows, and the first row must have 11 cells: a header row, a header column, and a 10
-            // by 10 grid of values. Cell (9,9) is not in the device table and is not read.
+            // by 10 grid of values. A cell with no device address, (9,9), is not read.
             List<string[]> rows = new List<string[]>();
             ControlClasses.Com_Utility.ParseCSV(rows, file);
 
@@ -488,7 +488,7 @@ namespace LaserGUI817.ControlClasses
 
             for (int i = 0; i < 10; i++)
             {
-                for (int j = 0; j < 10 && (i < 9 || j < 9); j++)
+                for (int j = 0; j < 10 && get_ratio_memloc(i, j) != null; j++)
                 {
                     try
                     {
